@@ -1,0 +1,800 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class Ui_Manager : MonoBehaviour
+{
+	private void SetButtonsParent(RectTransform rect, CanvasGroup group, RectTransform parent, bool state)
+	{
+		rect.SetParent(parent, false);
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = Vector2.one;
+		rect.sizeDelta = Vector2.zero;
+		rect.SetAsFirstSibling();
+	}
+	
+	/// <summary>
+	/// Both the player and the enemy close sequences end here, so this restores the shared canvas
+	/// and the level navigation buttons.
+	/// </summary>
+	private void EndCloseToggles()
+	{
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = true;
+		this.setUpArmy_Gui.nextLevel_Btn.gameObject.SetActive(true);
+		this.setUpArmy_Gui.previousLevel_Btn.gameObject.SetActive(true);
+	}
+	
+	/// <summary>
+	/// Available values are reloaded before the buttons and level design are rebuilt from them.
+	/// </summary>
+	private void ResetArmies()
+	{
+		this.level_Manager.GetAvailableValues();
+		if (this.level_Manager.gameMode == GameMode.Adventure)
+		{
+			this.level_Manager.ResetPlayerButtons();
+		}
+		if (this.level_Manager.gameMode == GameMode.Custom)
+		{
+			// In Custom mode only the side whose panel is visible is reset. If neither panel is
+			// visible, only the counters are refreshed.
+			if (this.setUpArmy_Gui.ButtonsPanel.activeInHierarchy)
+			{
+				this.level_Manager.ResetPlayerButtons();
+				this.ResetBlueArmyGoldCustom();
+			}
+			else if (this.setUpArmy_Gui.EnemyButtonsPanel.activeInHierarchy)
+			{
+				this.level_Manager.ResetEnemyButtons();
+				this.ResetRedArmyGoldCustom();
+			}
+			this.level_Manager.SetCountersValuesCustom();
+		}
+		if (this.level_Manager.gameMode == GameMode.Multiplayer)
+		{
+			this.level_Manager.ResetPlayerButtons();
+			this.level_Manager.ResetPlayerGoldMultiplayer();
+			// The server is told to clear the army so the other player's view matches the emptied
+			// grid.
+			this.multiplayerController.Send_ClearArmy();
+		}
+		if (this.level_Manager.gameMode == GameMode.Adventure)
+		{
+			this.level_Manager.SetLevelDesign(this.level_Manager.LevelsValues[this.level_Manager.levelIndex].design);
+		}
+		else if (this.level_Manager.gameMode == GameMode.Custom)
+		{
+			this.level_Manager.SetLevelDesignCustom();
+		}
+		else if (this.level_Manager.gameMode == GameMode.Multiplayer)
+		{
+			this.level_Manager.SetLevelDesignMultiplayer();
+		}
+		this.SetLevelButtons();
+		this.SetAvailableTexts();
+		// Panels snap shut without tweens, so a reset is never left waiting on a running
+		// animation.
+		this.ClosePlayerTogglesInstantly();
+		this.CloseEnemyTogglesInstantly();
+	}
+
+	[HideInInspector]
+	public void ButtonsEvent(ButtonArmyValues tempValue)
+	{
+		// previousResult is only written once it is None, so the first add or remove here fixes
+		// which kind of change later calls may make. A call of the other kind does nothing and
+		// plays no sound. Nothing in this method sets it back to None.
+		Ui_Manager.EventResultTroop eventResultTroop = Ui_Manager.EventResultTroop.None;
+		int num = 0;
+		bool flag = tempValue.armyImage.IsActive();
+		// Custom mode passes false as frontState to the counters. Every other mode passes true.
+		bool frontState = true;
+		if (this.level_Manager.gameMode == GameMode.Custom)
+		{
+			frontState = false;
+		}
+		// An occupied slot is cleared and refunds what was paid for it. Multiplayer sends the
+		// removal first, while armyValue still names the troop being taken off.
+		if (flag && (this.previousResult == Ui_Manager.EventResultTroop.RemoveTroop || this.previousResult == Ui_Manager.EventResultTroop.None))
+		{
+			if (this.level_Manager.gameMode == GameMode.Multiplayer)
+			{
+				this.multiplayerController.SomeMethod((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, false);
+			}
+			eventResultTroop = Ui_Manager.EventResultTroop.RemoveTroop;
+			num = tempValue.returnMoney;
+			this.level_Manager.SetAvailableGold(tempValue.returnMoney);
+			this.level_Manager.SetAvailableArmy(1);
+			this.level_Manager.SetCountersValues(-1, frontState, tempValue.armyValue);
+			tempValue.armyImage.gameObject.SetActive(false);
+			tempValue.armyImage.sprite = null;
+			tempValue.armyValue = Army.None;
+			tempValue.returnMoney = 0;
+			this.SetAvailableTexts();
+			this.SetAvailableTextsMultiplayer();
+		}
+		else if (!flag && (this.previousResult == Ui_Manager.EventResultTroop.AddTroop || this.previousResult == Ui_Manager.EventResultTroop.None))
+		{
+			int priceValue = this.level_Manager.priceValue;
+			int num2 = this.level_Manager.availableGold - priceValue;
+			int num3 = this.level_Manager.availableArmy;
+			bool flag2 = this.level_Manager.CanAddMoreTroops();
+			// Custom mode skips the gold and troop-count checks. Price is forced to 0, so nothing
+			// is deducted, but num below still records the real price for SetArmiesGoldCustom.
+			if (this.level_Manager.gameMode == GameMode.Custom)
+			{
+				num2 = 0;
+				priceValue = 0;
+				num3 = 1;
+				flag2 = true;
+			}
+			// Multiplayer checks gold against tempUserAvailableGold rather than availableGold. It
+			// skips the troop-count check but keeps the CanAddMoreTroops result.
+			if (this.level_Manager.gameMode == GameMode.Multiplayer)
+			{
+				num2 = this.level_Manager.tempUserAvailableGold - priceValue;
+				num3 = 1;
+			}
+			// CreateLevels lifts every limit, whatever the game mode.
+			if (this.level_Manager.CreateLevels)
+			{
+				num2 = 0;
+				priceValue = 0;
+				num3 = 1;
+				flag2 = true;
+			}
+			// The boss check runs after every override, including CreateLevels, so it can still
+			// block an add. ButtonsPanel.activeSelf tells it which team is being edited.
+			if (!this.level_Manager.CanAddBossEachTeamCustom(this.level_Manager.armyValue, this.setUpArmy_Gui.ButtonsPanel.activeSelf))
+			{
+				flag2 = false;
+			}
+			// Exact spending is allowed. For example, gold 50 and price 50 gives num2 = 0, which
+			// passes.
+			if (num2 >= 0 && num3 > 0 && flag2)
+			{
+				eventResultTroop = Ui_Manager.EventResultTroop.AddTroop;
+				num = this.level_Manager.priceValue;
+				this.level_Manager.SetAvailableGold(-priceValue);
+				this.level_Manager.SetAvailableArmy(-1);
+				this.level_Manager.SetCountersValues(1, frontState, this.level_Manager.armyValue);
+				tempValue.armyImage.gameObject.SetActive(true);
+				tempValue.armyImage.sprite = this.level_Manager.spriteValue;
+				tempValue.armyValue = this.level_Manager.armyValue;
+				tempValue.returnMoney = this.level_Manager.priceValue;
+				// The add is sent only after armyValue is set, so the message carries the new
+				// troop.
+				if (this.level_Manager.gameMode == GameMode.Multiplayer)
+				{
+					this.multiplayerController.SomeMethod((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, true);
+				}
+				this.SetAvailableTexts();
+				this.SetAvailableTextsMultiplayer();
+			}
+			else
+			{
+				eventResultTroop = Ui_Manager.EventResultTroop.FailAddTroop;
+			}
+		}
+		if (eventResultTroop == Ui_Manager.EventResultTroop.AddTroop)
+		{
+			this.audio_Manager.AddTroop();
+		}
+		else if (eventResultTroop == Ui_Manager.EventResultTroop.RemoveTroop)
+		{
+			this.audio_Manager.RemoveTroop();
+		}
+		else if (eventResultTroop == Ui_Manager.EventResultTroop.FailAddTroop)
+		{
+			this.audio_Manager.FailAddTroop();
+		}
+		// This runs for every outcome, including None and FailAddTroop, with num = 0 when nothing
+		// changed.
+		this.SetArmiesGoldCustom(num, eventResultTroop);
+		if (this.previousResult == Ui_Manager.EventResultTroop.None && (eventResultTroop == Ui_Manager.EventResultTroop.AddTroop || eventResultTroop == Ui_Manager.EventResultTroop.RemoveTroop))
+		{
+			this.previousResult = eventResultTroop;
+		}
+	}
+	
+	private void PlayFirstIncompleteLevel()
+	{
+		this.level_Manager.SetTargetLevel();
+		this.level_Manager.GetAvailableValues();
+		this.level_Manager.SetLevelDesign(this.level_Manager.LevelsValues[this.level_Manager.levelIndex].design);
+		this.SetLevelButtons();
+		this.SetAvailableTexts();
+	}
+	
+	public void CheckCanOpenLockPanel()
+	{
+		int targetIndex = this.level_Manager.levelIndex;
+		bool active = this.CheckCanStartLevel(targetIndex);
+		this.setUpArmy_Gui.LockedPanel.SetActive(!active);
+	}
+	
+	private void CheckCanStartGame()
+	{
+		if (this.level_Manager.gameMode == GameMode.Adventure)
+		{
+			int targetIndex = this.level_Manager.levelIndex;
+			if (this.CheckCanStartLevel(targetIndex))
+			{
+				if (this.level_Manager.CountActiveArmyPlayer() > 0)
+				{
+					// The index is stored only when a game actually starts.
+					this.level_Manager.lastPlayedLevelIndex = this.level_Manager.levelIndex;
+					this.StartGame();
+				}
+				else
+				{
+					this.OpenMessage("先添加一些部队！");
+				}
+			}
+			else
+			{
+				// A locked level makes the screen jump to the target level and redraw it, instead
+				// of only showing the message.
+				this.level_Manager.SetTargetLevel();
+				this.level_Manager.GetAvailableValues();
+				this.level_Manager.SetLevelDesign(this.level_Manager.LevelsValues[this.level_Manager.levelIndex].design);
+				this.OpenMessage("先完成之前的关卡");
+				this.SetLevelButtons();
+				this.SetAvailableTexts();
+			}
+		}
+		else if (this.level_Manager.gameMode == GameMode.Custom)
+		{
+			// Both sides need at least one troop. The messages that follow say which side is
+			// empty.
+			if (this.level_Manager.CountActiveArmyPlayer() > 0 && this.level_Manager.CountActiveArmyEnemy() > 0)
+			{
+				this.StartGame();
+			}
+			else if (this.level_Manager.CountActiveArmyPlayer() == 0 && this.level_Manager.CountActiveArmyEnemy() == 0)
+			{
+				this.OpenMessage("先添加一些部队！");
+			}
+			else if (this.level_Manager.CountActiveArmyPlayer() == 0)
+			{
+				this.OpenMessage("蓝军没有军队！");
+			}
+			else if (this.level_Manager.CountActiveArmyEnemy() == 0)
+			{
+				this.OpenMessage("红军没有军队！");
+			}
+		}
+		else if (this.level_Manager.gameMode == GameMode.Multiplayer)
+		{
+			// Multiplayer does not start the battle directly. It only marks this player as ready.
+			if (this.level_Manager.CountActiveArmyPlayer() > 0)
+			{
+				this.MultiplayerPlayerReady();
+			}
+			else
+			{
+				this.OpenMessage("先添加一些部队！");
+			}
+		}
+	}
+
+	/// <summary>
+	/// LoadLevelsCompleted is compared as a count. With 3 levels completed, indices 0 to 3 can be
+	/// played, so the next unfinished level is always open. Index 0 passes whenever the count is
+	/// not negative.
+	/// </summary>
+	private bool CheckCanStartLevel(int targetIndex)
+	{
+		bool result = true;
+		int num = PlayerPrefs_Saves.LoadLevelsCompleted();
+		if (targetIndex > num)
+		{
+			result = false;
+		}
+		return result;
+	}
+	
+	private void StartGame()
+	{
+		this.audioBattleManager.UnmuteAudio();
+		// Stopping by name first keeps a second press from running two StartGame_CR coroutines.
+		// The string form of StopCoroutine only stops coroutines started by name, so the start
+		// must stay a string call too.
+		base.StopCoroutine("StartGame_CR");
+		base.StartCoroutine("StartGame_CR");
+	}
+	
+	private void StartGameMode()
+	{
+		if (this.level_Manager.gameMode == GameMode.Adventure)
+		{
+			int levelIndex = this.level_Manager.levelIndex;
+			this.level_Manager.SpawnEnemyArmy(this.level_Manager.LevelsValues[levelIndex].levelSetUp.ArmySetUp);
+			this.level_Manager.SpawnPlayerArmy();
+		}
+		else if (this.level_Manager.gameMode == GameMode.Custom)
+		{
+			// Custom and Multiplayer build EnemyArmyValues before spawning. Adventure reads the
+			// enemy setup from the level data.
+			this.level_Manager.SetEnemyArmyValues();
+			this.level_Manager.SpawnEnemyArmy(this.level_Manager.EnemyArmyValues);
+			this.level_Manager.SpawnPlayerArmy();
+		}
+		else if (this.level_Manager.gameMode == GameMode.Multiplayer)
+		{
+			this.level_Manager.SetEnemyArmyValues();
+			this.level_Manager.SpawnEnemyArmy(this.level_Manager.EnemyArmyValues);
+			this.level_Manager.SpawnPlayerArmy();
+		}
+	}
+	
+	private void InitSelectQuadButtons()
+	{
+		// This is a fixed 2x2 grid of area buttons with no gap. With SizeButtons 400 by 300, each
+		// button is 200 by 150. The centres are x = 100 and 300, and y = -75 and -225.
+		int num = 2;
+		float num2 = 0f;
+		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
+		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
+		float num5 = num3 / 2f + num2 / 2f;
+		float num6 = -num4 / 2f - num2 / 2f;
+		// The outer loop is the column and the inner loop the row. Buttons are added in the order
+		// BackTop, BackBottom, FrontTop, FrontBottom, and ClosePlayerTogglesPanels depends on
+		// PlayerChildRects having that order.
+		for (int i = 0; i < num; i++)
+		{
+			for (int j = 0; j < num; j++)
+			{
+				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonSample);
+				gameObject.transform.SetParent(this.setUpArmy_Gui.SelectQuadButtons.transform, true);
+				gameObject.SetActive(true);
+				gameObject.name = "Button Column " + i + " Row " + j;
+				Button component = gameObject.GetComponent<Button>();
+				// Each button gets two listeners: the click sound, then the handler for its area.
+				component.onClick.AddListener(delegate
+				{
+					this.audio_Manager.MenuClick();
+				});
+				if (i == 0)
+				{
+					if (j == 0)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.BackTop;
+							this.BeginPlayerOpenToggles();
+						});
+					}
+					else if (j == 1)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.BackBottom;
+							this.BeginPlayerOpenToggles();
+						});
+					}
+				}
+				else if (i == 1)
+				{
+					if (j == 0)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.FrontTop;
+							this.BeginPlayerOpenToggles();
+						});
+					}
+					else if (j == 1)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.FrontBottom;
+							this.BeginPlayerOpenToggles();
+						});
+					}
+				}
+				RectTransform component2 = gameObject.GetComponent<RectTransform>();
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
+				component2.localPosition = new Vector3(num5, num6, 0f);
+				this.SetAnchors(component2);
+				// Moving down a column takes one button height plus the gap. After each column, y
+				// goes back to the first row.
+				num6 -= num4 + num2;
+				this.PlayerChildRects.Add(component2.GetChild(0).GetComponent<RectTransform>());
+			}
+			num5 += num3 + num2;
+			num6 = -num4 / 2f - num2 / 2f;
+		}
+	}
+	
+	/// <summary>
+	/// This lays out a sides by sides grid per area and records each slot in ButtonsPlayerValues in
+	/// column-major order. For example, SizeButtons.x 300, sides 3 and offset 10 give width 90,
+	/// with centres at x = 50, 150 and 250.
+	/// </summary>
+	private void InitButtonsArmy(GameObject SideToggles, QuadID tempQuadID)
+	{
+		int num = this.level_Manager.sides;
+		float num2 = this.level_Manager.offsetButtons;
+		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
+		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
+		float num5 = num3 / 2f + num2 / 2f;
+		float num6 = -num4 / 2f - num2 / 2f;
+		for (int i = 0; i < num; i++)
+		{
+			for (int j = 0; j < num; j++)
+			{
+				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonArmySample);
+				gameObject.transform.SetParent(SideToggles.transform, true);
+				gameObject.SetActive(true);
+				gameObject.name = "Button Column " + i + " Row " + j;
+				Button component = gameObject.GetComponent<Button>();
+				ButtonArmyValues buttonArmyValues = new ButtonArmyValues();
+				buttonArmyValues.button = component;
+				buttonArmyValues.armyImage = component.transform.GetChild(0).GetComponent<Image>();
+				buttonArmyValues.armyValue = Army.None;
+				buttonArmyValues.returnMoney = 0;
+				buttonArmyValues.quadID = tempQuadID;
+				buttonArmyValues.column = i;
+				buttonArmyValues.row = j;
+				// The ArmyButton and the ButtonsPlayerValues list share one ButtonArmyValues, so
+				// changes made through a click are visible in the list.
+				gameObject.GetComponent<ArmyButton>().buttonArmyValues = buttonArmyValues;
+				this.level_Manager.ButtonsPlayerValues.Add(buttonArmyValues);
+				RectTransform component2 = gameObject.GetComponent<RectTransform>();
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
+				component2.localPosition = new Vector3(num5, num6, 0f);
+				this.SetAnchors(component2);
+				num6 -= num4 + num2;
+			}
+			num5 += num3 + num2;
+			num6 = -num4 / 2f - num2 / 2f;
+		}
+	}
+	
+	/// <summary>
+	/// Only Adventure can refuse to open an area, because a locked level cannot be edited.
+	/// </summary>
+	private bool CheckBeginPlayerOpenToggles()
+	{
+		bool result = false;
+		if (this.level_Manager.gameMode == GameMode.Adventure)
+		{
+			int targetIndex = this.level_Manager.levelIndex;
+			if (this.CheckCanStartLevel(targetIndex))
+			{
+				result = true;
+			}
+			else
+			{
+				this.OpenMessage("先完成之前的关卡");
+				this.SetLevelButtons();
+				this.SetAvailableTexts();
+			}
+		}
+		else if (this.level_Manager.gameMode == GameMode.Custom)
+		{
+			result = true;
+		}
+		else if (this.level_Manager.gameMode == GameMode.Multiplayer)
+		{
+			result = true;
+		}
+		return result;
+	}
+	
+	private void BeginPlayerOpenToggles()
+	{
+	}
+	
+	private void MiddlePlayerOpenToggles()
+	{
+		this.setUpArmy_Gui.SelectQuadButtons.SetActive(false);
+		this.SetPlayerTogglePanel();
+		// Running tweens are killed first, so an open and a close cannot fight over the scale.
+		this.setUpArmy_Gui.ButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.ButtonsRect.DOScale(new Vector3(1f, 1f, 1f), this.time).SetEase(Ease.OutBack).OnComplete(delegate
+		{
+			this.EndPlayerOpenToggles();
+		});
+	}
+	
+	private void EndPlayerOpenToggles()
+	{
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = true;
+		this.setUpArmy_Gui.closeToggles_Btn.gameObject.SetActive(true);
+	}
+	
+	private void BeginPlayerCloseToggles()
+	{
+		// Input stays off for the whole close animation until EndCloseToggles turns it back on.
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = false;
+		this.setUpArmy_Gui.closeToggles_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.ButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.ButtonsRect.DOScale(new Vector3(0f, 0f, 0f), this.time).SetEase(Ease.InBack).OnComplete(delegate
+		{
+			this.MiddlePlayerCloseToggles();
+		});
+	}
+	
+	private void MiddlePlayerCloseToggles()
+	{
+		this.setUpArmy_Gui.SelectQuadButtons.SetActive(true);
+		this.ClosePlayerTogglesPanels();
+		this.setUpArmy_Gui.ButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.ButtonsRect.DOScale(new Vector3(1f, 1f, 1f), this.time).SetEase(Ease.OutBack).OnComplete(delegate
+		{
+			this.EndCloseToggles();
+		});
+	}
+	
+	private void SetPlayerTogglePanel()
+	{
+		if (this.level_Manager.quadValue == QuadID.BackTop)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.BackTopButtonsRect, this.setUpArmy_Gui.BackTopButtonsGroup, this.setUpArmy_Gui.ButtonsRect, true);
+		}
+		else if (this.level_Manager.quadValue == QuadID.BackBottom)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.BackBottomButtonsRect, this.setUpArmy_Gui.BackBottomButtonsGroup, this.setUpArmy_Gui.ButtonsRect, true);
+		}
+		else if (this.level_Manager.quadValue == QuadID.FrontTop)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.FrontTopButtonsRect, this.setUpArmy_Gui.FrontTopButtonsGroup, this.setUpArmy_Gui.ButtonsRect, true);
+		}
+		else if (this.level_Manager.quadValue == QuadID.FrontBottom)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.FrontBottomButtonsRect, this.setUpArmy_Gui.FrontBottomButtonsGroup, this.setUpArmy_Gui.ButtonsRect, true);
+		}
+	}
+	
+	/// <summary>
+	/// This returns early when the area buttons have not been built yet, because the indices below
+	/// would be out of range.
+	/// </summary>
+	private void ClosePlayerTogglesPanels()
+	{
+		if (this.PlayerChildRects.Count == 0)
+		{
+			return;
+		}
+		// The indices follow the creation order in InitSelectQuadButtons: 0 BackTop, 1 BackBottom,
+		// 2 FrontTop, 3 FrontBottom.
+		this.SetButtonsParent(this.setUpArmy_Gui.BackTopButtonsRect, this.setUpArmy_Gui.BackTopButtonsGroup, this.PlayerChildRects[0], false);
+		this.SetButtonsParent(this.setUpArmy_Gui.BackBottomButtonsRect, this.setUpArmy_Gui.BackBottomButtonsGroup, this.PlayerChildRects[1], false);
+		this.SetButtonsParent(this.setUpArmy_Gui.FrontTopButtonsRect, this.setUpArmy_Gui.FrontTopButtonsGroup, this.PlayerChildRects[2], false);
+		this.SetButtonsParent(this.setUpArmy_Gui.FrontBottomButtonsRect, this.setUpArmy_Gui.FrontBottomButtonsGroup, this.PlayerChildRects[3], false);
+	}
+	
+	private void ClosePlayerTogglesInstantly()
+	{
+		this.setUpArmy_Gui.closeToggles_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.SelectQuadButtons.SetActive(true);
+		this.ClosePlayerTogglesPanels();
+		this.setUpArmy_Gui.nextLevel_Btn.gameObject.SetActive(true);
+		this.setUpArmy_Gui.previousLevel_Btn.gameObject.SetActive(true);
+	}
+	
+	/// <summary>
+	/// The enemy grid has its columns in mirror order, front first. Buttons are added in the order
+	/// FrontTop, FrontBottom, BackTop, BackBottom.
+	/// </summary>
+	private void InitEnemySelectQuadButtons()
+	{
+		int num = 2;
+		float num2 = 0f;
+		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
+		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
+		float num5 = num3 / 2f + num2 / 2f;
+		float num6 = -num4 / 2f - num2 / 2f;
+		for (int i = 0; i < num; i++)
+		{
+			for (int j = 0; j < num; j++)
+			{
+				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonSample);
+				gameObject.transform.SetParent(this.setUpArmy_Gui.EnemySelectQuadButtons.transform, true);
+				gameObject.SetActive(true);
+				gameObject.name = "Button Column " + i + " Row " + j;
+				Button component = gameObject.GetComponent<Button>();
+				component.onClick.AddListener(delegate
+				{
+					this.audio_Manager.MenuClick();
+				});
+				if (i == 0)
+				{
+					if (j == 0)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.FrontTop;
+							this.BeginEnemyOpenToggles();
+						});
+					}
+					else if (j == 1)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.FrontBottom;
+							this.BeginEnemyOpenToggles();
+						});
+					}
+				}
+				else if (i == 1)
+				{
+					if (j == 0)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.BackTop;
+							this.BeginEnemyOpenToggles();
+						});
+					}
+					else if (j == 1)
+					{
+						component.onClick.AddListener(delegate
+						{
+							this.level_Manager.quadValue = QuadID.BackBottom;
+							this.BeginEnemyOpenToggles();
+						});
+					}
+				}
+				RectTransform component2 = gameObject.GetComponent<RectTransform>();
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
+				component2.localPosition = new Vector3(num5, num6, 0f);
+				this.SetAnchors(component2);
+				num6 -= num4 + num2;
+				this.EnemyChildRects.Add(component2.GetChild(0).GetComponent<RectTransform>());
+			}
+			num5 += num3 + num2;
+			num6 = -num4 / 2f - num2 / 2f;
+		}
+	}
+	
+	private void InitEnemyButtonsArmy(GameObject SideToggles, QuadID tempQuadID)
+	{
+		int num = this.level_Manager.sides;
+		float num2 = this.level_Manager.offsetButtons;
+		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
+		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
+		float num5 = num3 / 2f + num2 / 2f;
+		float num6 = -num4 / 2f - num2 / 2f;
+		for (int i = 0; i < num; i++)
+		{
+			for (int j = 0; j < num; j++)
+			{
+				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonArmySample);
+				gameObject.transform.SetParent(SideToggles.transform, true);
+				gameObject.SetActive(true);
+				gameObject.name = "Button Column " + i + " Row " + j;
+				Button component = gameObject.GetComponent<Button>();
+				ButtonArmyValues buttonArmyValues = new ButtonArmyValues();
+				buttonArmyValues.button = component;
+				buttonArmyValues.armyImage = component.transform.GetChild(0).GetComponent<Image>();
+				buttonArmyValues.armyValue = Army.None;
+				buttonArmyValues.returnMoney = 0;
+				buttonArmyValues.quadID = tempQuadID;
+				buttonArmyValues.column = i;
+				buttonArmyValues.row = j;
+				gameObject.GetComponent<ArmyButton>().buttonArmyValues = buttonArmyValues;
+				this.level_Manager.ButtonsEnemyValues.Add(buttonArmyValues);
+				RectTransform component2 = gameObject.GetComponent<RectTransform>();
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
+				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
+				component2.localPosition = new Vector3(num5, num6, 0f);
+				// Flipping X turns each enemy slot to face the other way from the player's slots.
+				component2.localScale = new Vector3(-1f, 1f, 1f);
+				this.SetAnchors(component2);
+				num6 -= num4 + num2;
+			}
+			num5 += num3 + num2;
+			num6 = -num4 / 2f - num2 / 2f;
+		}
+	}
+	
+	private void BeginEnemyOpenToggles()
+	{
+	}
+	
+	private void EnemyPlayerOpenToggles()
+	{
+		this.setUpArmy_Gui.EnemySelectQuadButtons.SetActive(false);
+		this.SetEnemyTogglePanel();
+		this.setUpArmy_Gui.EnemyButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.EnemyButtonsRect.DOScale(new Vector3(1f, 1f, 1f), this.time).SetEase(Ease.OutBack).OnComplete(delegate
+		{
+			this.EndEnemyOpenToggles();
+		});
+	}
+	
+	private void EndEnemyOpenToggles()
+	{
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = true;
+		this.setUpArmy_Gui.closeEnemyToggles_Btn.gameObject.SetActive(true);
+	}
+	
+	private void BeginEnemyCloseToggles()
+	{
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = false;
+		this.setUpArmy_Gui.closeEnemyToggles_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.EnemyButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.EnemyButtonsRect.DOScale(new Vector3(0f, 0f, 0f), this.time).SetEase(Ease.InBack).OnComplete(delegate
+		{
+			this.MiddleEnemyCloseToggles();
+		});
+	}
+	
+	private void MiddleEnemyCloseToggles()
+	{
+		this.setUpArmy_Gui.EnemySelectQuadButtons.SetActive(true);
+		this.CloseEnemyTogglesPanels();
+		this.setUpArmy_Gui.EnemyButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.EnemyButtonsRect.DOScale(new Vector3(1f, 1f, 1f), this.time).SetEase(Ease.OutBack).OnComplete(delegate
+		{
+			this.EndCloseToggles();
+		});
+	}
+	
+	private void SetEnemyTogglePanel()
+	{
+		if (this.level_Manager.quadValue == QuadID.BackTop)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.EnemyBackTopButtonsRect, this.setUpArmy_Gui.EnemyBackTopButtonsGroup, this.setUpArmy_Gui.EnemyButtonsRect, true);
+		}
+		else if (this.level_Manager.quadValue == QuadID.BackBottom)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.EnemyBackBottomButtonsRect, this.setUpArmy_Gui.EnemyBackBottomButtonsGroup, this.setUpArmy_Gui.EnemyButtonsRect, true);
+		}
+		else if (this.level_Manager.quadValue == QuadID.FrontTop)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.EnemyFrontTopButtonsRect, this.setUpArmy_Gui.EnemyFrontTopButtonsGroup, this.setUpArmy_Gui.EnemyButtonsRect, true);
+		}
+		else if (this.level_Manager.quadValue == QuadID.FrontBottom)
+		{
+			this.SetButtonsParent(this.setUpArmy_Gui.EnemyFrontBottomButtonsRect, this.setUpArmy_Gui.EnemyFrontBottomButtonsGroup, this.setUpArmy_Gui.EnemyButtonsRect, true);
+		}
+	}
+	
+	private void CloseEnemyTogglesPanels()
+	{
+		if (this.EnemyChildRects.Count == 0)
+		{
+			return;
+		}
+		// The indices follow the enemy creation order: 0 FrontTop, 1 FrontBottom, 2 BackTop, 3
+		// BackBottom.
+		this.SetButtonsParent(this.setUpArmy_Gui.EnemyBackTopButtonsRect, this.setUpArmy_Gui.EnemyBackTopButtonsGroup, this.EnemyChildRects[2], false);
+		this.SetButtonsParent(this.setUpArmy_Gui.EnemyBackBottomButtonsRect, this.setUpArmy_Gui.EnemyBackBottomButtonsGroup, this.EnemyChildRects[3], false);
+		this.SetButtonsParent(this.setUpArmy_Gui.EnemyFrontTopButtonsRect, this.setUpArmy_Gui.EnemyFrontTopButtonsGroup, this.EnemyChildRects[0], false);
+		this.SetButtonsParent(this.setUpArmy_Gui.EnemyFrontBottomButtonsRect, this.setUpArmy_Gui.EnemyFrontBottomButtonsGroup, this.EnemyChildRects[1], false);
+	}
+	
+	private void CloseEnemyTogglesInstantly()
+	{
+		this.setUpArmy_Gui.closeEnemyToggles_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.EnemySelectQuadButtons.SetActive(true);
+		this.CloseEnemyTogglesPanels();
+	}
+	
+	/// <summary>
+	/// With a single level, index 0 is also the last index, so both buttons are disabled.
+	/// </summary>
+	private void SetLevelButtons()
+	{
+		this.setUpArmy_Gui.previousLevel_Btn.interactable = true;
+		this.setUpArmy_Gui.nextLevel_Btn.interactable = true;
+		int levelIndex = this.level_Manager.levelIndex;
+		int num = this.level_Manager.LevelsValues.Length - 1;
+		if (levelIndex == 0)
+		{
+			this.setUpArmy_Gui.previousLevel_Btn.interactable = false;
+		}
+		if (levelIndex == num)
+		{
+			this.setUpArmy_Gui.nextLevel_Btn.interactable = false;
+		}
+	}
+}
