@@ -1,10 +1,20 @@
 using System;
+using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class Ui_Manager : MonoBehaviour
 {
+	/// <summary>
+	/// Pins a slot to its parent's top-left corner, where its position was computed from.
+	/// </summary>
+	private void SetAnchors(RectTransform rect)
+	{
+		rect.anchorMin = new Vector2(0f, 1f);
+		rect.anchorMax = new Vector2(0f, 1f);
+	}
+
 	private void SetButtonsParent(RectTransform rect, CanvasGroup group, RectTransform parent, bool state)
 	{
 		rect.SetParent(parent, false);
@@ -31,7 +41,7 @@ public partial class Ui_Manager : MonoBehaviour
 	private void ResetArmies()
 	{
 		this.level_Manager.GetAvailableValues();
-		if (this.level_Manager.gameMode == GameMode.Adventure)
+		if (this.level_Manager.gameMode == GameMode.StoryMode)
 		{
 			this.level_Manager.ResetPlayerButtons();
 		}
@@ -59,7 +69,7 @@ public partial class Ui_Manager : MonoBehaviour
 			// grid.
 			this.multiplayerController.Send_ClearArmy();
 		}
-		if (this.level_Manager.gameMode == GameMode.Adventure)
+		if (this.level_Manager.gameMode == GameMode.StoryMode)
 		{
 			this.level_Manager.SetLevelDesign(this.level_Manager.LevelsValues[this.level_Manager.levelIndex].design);
 		}
@@ -216,7 +226,7 @@ public partial class Ui_Manager : MonoBehaviour
 	
 	private void CheckCanStartGame()
 	{
-		if (this.level_Manager.gameMode == GameMode.Adventure)
+		if (this.level_Manager.gameMode == GameMode.StoryMode)
 		{
 			int targetIndex = this.level_Manager.levelIndex;
 			if (this.CheckCanStartLevel(targetIndex))
@@ -304,10 +314,99 @@ public partial class Ui_Manager : MonoBehaviour
 		base.StopCoroutine("StartGame_CR");
 		base.StartCoroutine("StartGame_CR");
 	}
+
+	/// <summary>
+	/// The overlay covers the screen while the set-up screen gives way to the battle.
+	/// </summary>
+	private IEnumerator StartGame_CR()
+	{
+		this.SetWhichGuiIsOpen(WhichGuiIsOpen.Between);
+		this.animation_Gui.SetCanvas(true);
+		this.animation_Gui.thisCanvasGroup.alpha = 0f;
+		float t = 0f;
+		float lerpDuration = 0.25f;
+		while (t < 1f)
+		{
+			t += Time.deltaTime / lerpDuration;
+			this.animation_Gui.thisCanvasGroup.alpha = Mathf.Lerp(0f, 1f, t);
+			yield return null;
+		}
+		this.setUpArmy_Gui.SetCanvas(false);
+		this.game_Gui.SetCanvas(true);
+		this.game_Gui.thisCanvasGroup.alpha = 1f;
+		this.StartGameMode();
+		this.ChangeCamera(Custom_CameraType.Best);
+		t = 0f;
+		while (t < 1f)
+		{
+			t += Time.deltaTime / lerpDuration;
+			this.animation_Gui.thisCanvasGroup.alpha = Mathf.Lerp(1f, 0f, t);
+			yield return null;
+		}
+		this.animation_Gui.SetCanvas(false);
+		this.SetWhichGuiIsOpen(WhichGuiIsOpen.Game_Gui);
+	}
+
+	private void SetAvailableTexts()
+	{
+		this.setUpArmy_Gui.level_Txt.text = "关卡 " + (this.level_Manager.levelIndex + 1);
+		this.setUpArmy_Gui.availableGold_Txt.text = string.Empty + this.level_Manager.availableGold;
+		this.setUpArmy_Gui.availableArmy_Txt.text = string.Empty + this.level_Manager.availableArmy;
+	}
+
+	/// <summary>
+	/// In multiplayer, the gold left to each player.
+	/// </summary>
+	public void SetAvailableTextsMultiplayer()
+	{
+		if (this.level_Manager.gameMode != GameMode.Multiplayer)
+		{
+			return;
+		}
+		this.setUpArmy_Gui.multi_playerGold_Txt.text = string.Empty + this.level_Manager.tempUserAvailableGold;
+		this.setUpArmy_Gui.multi_enemyGold_Txt.text = string.Empty + this.level_Manager.tempEnemyAvailableGold;
+	}
+
+	/// <summary>
+	/// In a custom battle, the value of the army being edited follows its troops.
+	/// </summary>
+	private void SetArmiesGoldCustom(int num, Ui_Manager.EventResultTroop result)
+	{
+		if (this.level_Manager.gameMode != GameMode.Custom || (result != Ui_Manager.EventResultTroop.AddTroop && result != Ui_Manager.EventResultTroop.RemoveTroop))
+		{
+			return;
+		}
+		if (result == Ui_Manager.EventResultTroop.RemoveTroop)
+		{
+			num = -num;
+		}
+		if (this.setUpArmy_Gui.ButtonsPanel.activeSelf)
+		{
+			this.blueArmyGoldCustom += num;
+		}
+		else
+		{
+			this.redArmyGoldCustom += num;
+		}
+		this.setUpArmy_Gui.blueArmyGold_Txt.text = string.Empty + this.blueArmyGoldCustom;
+		this.setUpArmy_Gui.redArmyGold_Txt.text = string.Empty + this.redArmyGoldCustom;
+	}
+
+	private void ResetBlueArmyGoldCustom()
+	{
+		this.blueArmyGoldCustom = 0;
+		this.setUpArmy_Gui.blueArmyGold_Txt.text = "0";
+	}
+
+	private void ResetRedArmyGoldCustom()
+	{
+		this.redArmyGoldCustom = 0;
+		this.setUpArmy_Gui.redArmyGold_Txt.text = "0";
+	}
 	
 	private void StartGameMode()
 	{
-		if (this.level_Manager.gameMode == GameMode.Adventure)
+		if (this.level_Manager.gameMode == GameMode.StoryMode)
 		{
 			int levelIndex = this.level_Manager.levelIndex;
 			this.level_Manager.SpawnEnemyArmy(this.level_Manager.LevelsValues[levelIndex].levelSetUp.ArmySetUp);
@@ -461,7 +560,7 @@ public partial class Ui_Manager : MonoBehaviour
 	private bool CheckBeginPlayerOpenToggles()
 	{
 		bool result = false;
-		if (this.level_Manager.gameMode == GameMode.Adventure)
+		if (this.level_Manager.gameMode == GameMode.StoryMode)
 		{
 			int targetIndex = this.level_Manager.levelIndex;
 			if (this.CheckCanStartLevel(targetIndex))
@@ -488,6 +587,18 @@ public partial class Ui_Manager : MonoBehaviour
 	
 	private void BeginPlayerOpenToggles()
 	{
+		if (!this.CheckBeginPlayerOpenToggles())
+		{
+			return;
+		}
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = false;
+		this.setUpArmy_Gui.nextLevel_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.previousLevel_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.ButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.ButtonsRect.DOScale(new Vector3(0f, 0f, 0f), this.time).SetEase(Ease.InBack).OnComplete(delegate
+		{
+			this.MiddlePlayerOpenToggles();
+		});
 	}
 	
 	private void MiddlePlayerOpenToggles()
@@ -697,6 +808,14 @@ public partial class Ui_Manager : MonoBehaviour
 	
 	private void BeginEnemyOpenToggles()
 	{
+		this.setUpArmy_Gui.thisCanvasGroup.interactable = false;
+		this.setUpArmy_Gui.nextLevel_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.previousLevel_Btn.gameObject.SetActive(false);
+		this.setUpArmy_Gui.EnemyButtonsRect.DOKill(false);
+		this.setUpArmy_Gui.EnemyButtonsRect.DOScale(new Vector3(0f, 0f, 0f), this.time).SetEase(Ease.InBack).OnComplete(delegate
+		{
+			this.EnemyPlayerOpenToggles();
+		});
 	}
 	
 	private void EnemyPlayerOpenToggles()

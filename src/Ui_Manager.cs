@@ -2,9 +2,217 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine.Purchasing;
 
 public partial class Ui_Manager : MonoBehaviour {
+
+	public enum EventResultTroop { None, AddTroop, RemoveTroop, FailAddTroop }
+
+	// Screens
+	public Main_Gui main_Gui;
+	public Shop_Gui shop_Gui;
+	public SetUpArmy_Gui setUpArmy_Gui;
+	public Game_Gui game_Gui;
+	public InApp_Gui inApp_Gui;
+	public Settings_Gui settings_Gui;
+	public LevelStats_Gui levelStats_Gui;
+	public GameOver_Gui gameOver_Gui;
+	public Pause_Gui pause_Gui;
+	public Message_Gui message_Gui;
+	public Animation_Gui animation_Gui;
+	public Vip_Gui vip_Gui;
+	public Loading_Gui loading_Gui;
+	public RateInfo_Gui rateInfo_Gui;
+	public ToastCustom_Gui toastCustom_Gui;
+	public MultiplayerConnect_Gui multiplayerConnect_Gui;
+	public CanvasScaler canvasScaler;
+
+	// Managers
+	public Level_Manager level_Manager;
+	public Audio_Manager audio_Manager;
+	public AudioBattleManager audioBattleManager;
+	public GameController gc;
+	public PlayerPrefs_Players playerPrefs_Players;
+	public Shop_Manager shop_Manager;
+	public InAppManager inAppManager;
+	public PackagesManager packagesManager;
+	public Admob_Manager admob_Manager;
+	public UnityAds_Manager unityAds_Manager;
+	public FeaturesManager featuresManager;
+	public ConnectionScreen connectionScreen;
+	public MultiplayerController multiplayerController;
+
+	// the open and close time of the army grids
+	public float time = 0.25f;
+
+	// Interstitials: after roundsAds rounds or timeBetweenInterstitial seconds, delay after the game over
+	public WaitForSeconds delay = new WaitForSeconds(1f);
+	public int roundsCounter;
+	public int roundsAds = 3;
+	public float lastTimeInterstitial;
+	public float timeBetweenInterstitial = 180f;
+
+	public bool isVIPEnabled;
+	public bool isPlayerReady;
+	public bool isEnemyReady;
+	public bool multiplayerStarted;
+	public string playerName;
+	public string enemyName;
+
+	public Custom_CameraType currentCamera;
+	public Custom_CameraType lastCamera;
+
+	// daily multiplayer reward
+	DateTime referenceTime;
+	DateTime currentDate;
+	TimeSpan difference;
+
+	List<Image> ResultImages = new List<Image>();
+	List<RectTransform> PlayerChildRects = new List<RectTransform>();
+	List<RectTransform> EnemyChildRects = new List<RectTransform>();
+	// the kind of change of the stroke under way; a slot's release sets it back to None
+	public EventResultTroop previousResult;
+	// the value of each army of a custom battle
+	int blueArmyGoldCustom;
+	int redArmyGoldCustom;
+
+	void Start()
+	{
+		Loading ();
+		InitToggles ();
+		HandleSound (settings_Gui.sound_Toggle.isOn);
+		HandleMusic (settings_Gui.music_Toggle.isOn);
+		InitValues ();
+		InitSelectQuadButtons ();
+		InitButtonsArmy (setUpArmy_Gui.BackTopButtonsRect.gameObject, QuadID.BackTop);
+		InitButtonsArmy (setUpArmy_Gui.BackBottomButtonsRect.gameObject, QuadID.BackBottom);
+		InitButtonsArmy (setUpArmy_Gui.FrontTopButtonsRect.gameObject, QuadID.FrontTop);
+		InitButtonsArmy (setUpArmy_Gui.FrontBottomButtonsRect.gameObject, QuadID.FrontBottom);
+		InitEnemySelectQuadButtons ();
+		InitEnemyButtonsArmy (setUpArmy_Gui.EnemyBackTopButtonsRect.gameObject, QuadID.BackTop);
+		InitEnemyButtonsArmy (setUpArmy_Gui.EnemyBackBottomButtonsRect.gameObject, QuadID.BackBottom);
+		InitEnemyButtonsArmy (setUpArmy_Gui.EnemyFrontTopButtonsRect.gameObject, QuadID.FrontTop);
+		InitEnemyButtonsArmy (setUpArmy_Gui.EnemyFrontBottomButtonsRect.gameObject, QuadID.FrontBottom);
+		LevelStats_Initialize ();
+		InitUserName ();
+		SetDateTimeVariables ();
+		SetRewardPanels (difference.TotalHours < 24);
+		SetStarImages ();
+		SetDailyRewardPanels ();
+		InitCameras ();
+		SetStateRestoreBtn ();
+		SetConsumablesTexts ();
+		ResetAdButtons ();
+		level_Manager.SetTargetLevel ();
+		SetWhichGuiIsOpen (WhichGuiIsOpen.CanQuit);
+		AddListeners ();
+	}
+
+	void Update()
+	{
+		if (Input.GetKeyDown (KeyCode.Escape))
+			Android_BackButton ();
+	}
+
+	void AddListeners()
+	{
+		main_Gui.levels_Btn.onClick.AddListener (() => { level_Manager.gameMode = GameMode.StoryMode; OpenSetUpArmy (); });
+		main_Gui.custom_Btn.onClick.AddListener (() => { level_Manager.gameMode = GameMode.Custom; OpenSetUpArmy (); });
+		main_Gui.multiplayer_Btn.onClick.AddListener (CheckCanPlayMultiplayer);
+		main_Gui.shop_Btn.onClick.AddListener (OpenShop);
+		main_Gui.settings_Btn.onClick.AddListener (OpenSettings);
+		main_Gui.inApp_Btn.onClick.AddListener (OpenInAppGui);
+		main_Gui.vip_Btn.onClick.AddListener (OpenVip);
+		main_Gui.achievements_Btn.onClick.AddListener (ShowAchievements);
+		main_Gui.leaderboards_Btn.onClick.AddListener (ShowLeaderboards);
+		main_Gui.rate_Btn.onClick.AddListener (Rate);
+		main_Gui.restorePurchases_Btn.onClick.AddListener (RestorePurchases);
+
+		setUpArmy_Gui.back_Btn.onClick.AddListener (CloseSetUpArmy);
+		setUpArmy_Gui.startGame_Btn.onClick.AddListener (CheckCanStartGame);
+		setUpArmy_Gui.resetArmy_Btn.onClick.AddListener (ResetArmies);
+		setUpArmy_Gui.nextLevel_Btn.onClick.AddListener (() => { NextLevel (); CheckCanOpenLockPanel (); });
+		setUpArmy_Gui.previousLevel_Btn.onClick.AddListener (() => { PreviousLevel (); CheckCanOpenLockPanel (); });
+		setUpArmy_Gui.lockedPlay_Btn.onClick.AddListener (() => { PlayFirstIncompleteLevel (); CheckCanOpenLockPanel (); });
+		setUpArmy_Gui.closeToggles_Btn.onClick.AddListener (BeginPlayerCloseToggles);
+		setUpArmy_Gui.closeEnemyToggles_Btn.onClick.AddListener (BeginEnemyCloseToggles);
+		setUpArmy_Gui.MyArmy_Toggle.onValueChanged.AddListener (MyArmy);
+		setUpArmy_Gui.MyArmyMulti_Toggle.onValueChanged.AddListener (MyArmy);
+		setUpArmy_Gui.EnemyArmy_Toggle.onValueChanged.AddListener (EnemyArmy);
+		setUpArmy_Gui.EnemyArmyMulti_Toggle.onValueChanged.AddListener (EnemyArmy);
+		setUpArmy_Gui.ClassicArmy_Toggle.onValueChanged.AddListener (ClassicArmy);
+		setUpArmy_Gui.LegendaryArmy_Toggle.onValueChanged.AddListener (LegendaryArmy);
+		setUpArmy_Gui.bonusGold_Btn.onClick.AddListener (() => { Last_AdButton = LastPressed_AdButton.BonusGold; AdLogic (); });
+		setUpArmy_Gui.bonusArmy_Btn.onClick.AddListener (() => { Last_AdButton = LastPressed_AdButton.BonusArmy; AdLogic (); });
+		setUpArmy_Gui.changeLevelDesign_Btn.onClick.AddListener (level_Manager.ChangeLevelDesign);
+
+		game_Gui.cameraSwitch_Btn.onClick.AddListener (NextCamera);
+		game_Gui.pause_Btn.onClick.AddListener (Pause);
+		pause_Gui.resume_Btn.onClick.AddListener (Resume);
+		pause_Gui.mainMenu_Btn.onClick.AddListener (MainMenu);
+		gameOver_Gui.restart_Btn.onClick.AddListener (Restart);
+		gameOver_Gui.mainMenu_Btn.onClick.AddListener (MainMenu);
+		gameOver_Gui.consumables_Btn.onClick.AddListener (() => { Last_AdButton = LastPressed_AdButton.EarnConsumableGameOver; AdLogic (); });
+
+		shop_Gui.back_Btn.onClick.AddListener (CloseShop);
+		shop_Gui.facebookReward_Btn.onClick.AddListener (() => { LinkFacebook (); LinkFacebookReward (); });
+		shop_Gui.twitterReward_Btn.onClick.AddListener (() => { LinkTwitter (); LinkTwitterReward (); });
+		shop_Gui.guardInApp_Btn.onClick.AddListener (PurchaseGuard);
+		shop_Gui.fireDragonInApp_Btn.onClick.AddListener (PurchaseFireDragon);
+		shop_Gui.mageInApp_Btn.onClick.AddListener (PurchaseMage);
+		shop_Gui.riderInApp_Btn.onClick.AddListener (PurchaseRider);
+		shop_Gui.iceDragonInApp_Btn.onClick.AddListener (PurchaseIceDragon);
+
+		inApp_Gui.back_Btn.onClick.AddListener (CloseInAppGui);
+		inApp_Gui.gempack_2500.onClick.AddListener (PurchaseGempack_2500);
+		inApp_Gui.gempack_7000.onClick.AddListener (PurchaseGempack_7000);
+		inApp_Gui.gempack_15000.onClick.AddListener (PurchaseGempack_15000);
+		inApp_Gui.noAds_Btn.onClick.AddListener (PurchaseNoAds);
+		inApp_Gui.unlock_Guard.onClick.AddListener (PurchaseGuard);
+		inApp_Gui.unlock_FireDragon.onClick.AddListener (PurchaseFireDragon);
+		inApp_Gui.unlock_Mage.onClick.AddListener (PurchaseMage);
+		inApp_Gui.unlock_Rider.onClick.AddListener (PurchaseRider);
+		inApp_Gui.unlock_IceDragon.onClick.AddListener (PurchaseIceDragon);
+		inApp_Gui.unlockCombo_GuardFireDragon.onClick.AddListener (Purchase_Combo_Guard_FireDragon);
+		inApp_Gui.unlockCombo_MageIceDragon.onClick.AddListener (Purchase_Combo_Mage_IceDragon);
+		inApp_Gui.unlockCombo_GuardFireDragonMageIceDragon.onClick.AddListener (Purchase_Combo_Guard_FireDragon_Mage_IceDragon);
+		inApp_Gui.unlockCombo_GuardFireDragonMageIceDragonRider.onClick.AddListener (Purchase_Combo_Guard_FireDragon_Mage_IceDragon_Rider);
+
+		settings_Gui.back_Btn.onClick.AddListener (CloseSettings);
+		settings_Gui.sound_Toggle.onValueChanged.AddListener (HandleSound);
+		settings_Gui.music_Toggle.onValueChanged.AddListener (HandleMusic);
+		settings_Gui.settings_Btn.onClick.AddListener (SettingPanel);
+		settings_Gui.tutorial_Btn.onClick.AddListener (TutorialPanel);
+		settings_Gui.levelStats_Btn.onClick.AddListener (LevelstatsPanel);
+		settings_Gui.privacyPolicy_Btn.onClick.AddListener (OpenPrivacyPolicy);
+		settings_Gui.termsOfUse_Btn.onClick.AddListener (OpenTermsOfUse);
+		settings_Gui.facebook_Btn.onClick.AddListener (LinkFacebook);
+		settings_Gui.twitter_Btn.onClick.AddListener (LinkTwitter);
+
+		vip_Gui.close_Btn.onClick.AddListener (CloseVip);
+		vip_Gui.subscribe_Btn.onClick.AddListener (inAppManager.PurchaseSubscription);
+		message_Gui.ok_Btn.onClick.AddListener (CloseMessage);
+		rateInfo_Gui.close_Btn.onClick.AddListener (CloseRateInfoPanel);
+
+		multiplayerConnect_Gui.back_Btn.onClick.AddListener (CloseMultiplayerConnect);
+		multiplayerConnect_Gui.ready_Btn.onClick.AddListener (() => { SetUserName (); ReadyPressed (); });
+		multiplayerConnect_Gui.cancel_Btn.onClick.AddListener (CancelPressed);
+		multiplayerConnect_Gui.dailyReward_Btn.onClick.AddListener (GetDailyReward);
+	}
+
+	public void SetConsumablesTexts()
+	{
+		string gems = "" + PlayerPrefs_Saves.LoadConsumables ();
+		main_Gui.consumables_Txt.text = gems;
+		shop_Gui.consumables_Txt.text = gems;
+		multiplayerConnect_Gui.consumables_Txt.text = gems;
+	}
+
+	void SetMultiplayWinsText()
+	{
+		multiplayerConnect_Gui.multiplayerWins_Txt.text = "" + PlayerPrefs_Saves.LoadMultiplayerWins ();
+	}
 
 	/////////////////////////// CAMERAS + JOYSTICKS ///////////////////////////
 	void ResetJoysticks()
@@ -695,6 +903,12 @@ public partial class Ui_Manager : MonoBehaviour {
 		FreeRoam ();
 	}
 
+	void FreeRoam()
+	{
+		multiplayerStarted = true;
+		StartGame ();
+	}
+
 	void ReadyMultiplayer()
 	{
 		setUpArmy_Gui.ArmyButtonManager.gameObject.SetActive (false);
@@ -743,19 +957,30 @@ public partial class Ui_Manager : MonoBehaviour {
 
 	IEnumerator OpenSetUpArmy_CR()
 	{
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Between);
 		yield return new WaitForSeconds (0.4f);
+		main_Gui.SetCanvas (false);
+		SetUpArmyPanel ();
+		OpenSetUpArmyPanel ();
+		CheckCanOpenLockPanel ();
+		SetWhichGuiIsOpen (WhichGuiIsOpen.SetUpArmy_Gui);
 	}
 
 	IEnumerator CloseSetUpArmy_CR()
 	{
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Between);
 		yield return new WaitForSeconds (0.4f);
+		CloseSetUpArmyPanel ();
+		level_Manager.SetLevelDesign (LevelDesign.None);
+		main_Gui.SetCanvas (true);
+		SetWhichGuiIsOpen (WhichGuiIsOpen.CanQuit);
 	}
 
 	// Set Up Army Panel
 	void SetUpArmyPanel()
 	{
 		// Exactly one of the three mode UIs is made active.
-		if (level_Manager.gameMode == GameMode.Levels) {
+		if (level_Manager.gameMode == GameMode.StoryMode) {
 			setUpArmy_Gui.PlayLevels_UIs.SetActive (true);
 			setUpArmy_Gui.PlayCustom_UIs.SetActive (false);
 			setUpArmy_Gui.PlayMultiplayer_UIs.SetActive (false);
@@ -894,7 +1119,12 @@ public partial class Ui_Manager : MonoBehaviour {
 
 	IEnumerator OpenSettings_CR()
 	{
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Between);
 		yield return new WaitForSeconds (0.4f);
+		ResetSettingsPanels ();
+		main_Gui.SetCanvas (false);
+		settings_Gui.SetCanvas (true);
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Settings_Gui);
 	}
 
 	void CloseSettings()
@@ -905,7 +1135,11 @@ public partial class Ui_Manager : MonoBehaviour {
 
 	IEnumerator CloseSettings_CR()
 	{
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Between);
 		yield return new WaitForSeconds (0.4f);
+		settings_Gui.SetCanvas (false);
+		main_Gui.SetCanvas (true);
+		SetWhichGuiIsOpen (WhichGuiIsOpen.CanQuit);
 	}
 
 	// Panels
@@ -953,12 +1187,20 @@ public partial class Ui_Manager : MonoBehaviour {
 
 	IEnumerator OpenInAppGui_CR()
 	{
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Between);
 		yield return new WaitForSeconds (0.4f);
+		main_Gui.SetCanvas (false);
+		inApp_Gui.SetCanvas (true);
+		SetWhichGuiIsOpen (WhichGuiIsOpen.InApp_Gui);
 	}
 
 	IEnumerator CloseInAppGui_CR()
 	{
+		SetWhichGuiIsOpen (WhichGuiIsOpen.Between);
 		yield return new WaitForSeconds (0.4f);
+		inApp_Gui.SetCanvas (false);
+		main_Gui.SetCanvas (true);
+		SetWhichGuiIsOpen (WhichGuiIsOpen.CanQuit);
 	}
 
 	///////////////////////////// SETUP ARMY /////////////////////////////

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FeaturesManager : MonoBehaviour
+{
+	public AL_Manager alManager;
+}
