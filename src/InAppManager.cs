@@ -94,7 +94,10 @@ public class InAppManager : MonoBehaviour
 		AppStore.Purchase(id, (product, paid) =>
 		{
 			if (paid)
+			{
 				unlocks[id]();
+				ui_Manager.SetConsumablesTexts();
+			}
 			else
 				ui_Manager.OpenToast("Purchase failed");
 		});

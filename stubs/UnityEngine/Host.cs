@@ -206,7 +206,7 @@ namespace UnityEngine
 				else if ((object)text != null && text.enabled && text.text != "")
 					sb.Append(pad).Append("Text ").Append(g.name).Append(": ").Append(OneLine(text.text)).Append('\n');
 				else if ((object)image != null && image.enabled)
-					sb.Append(pad).Append("Image ").Append(g.name).Append(" [").Append((object)image.sprite == null ? "none" : image.sprite.name).Append("]\n");
+					sb.Append(pad).Append("Image ").Append(g.name).Append(" [").Append((object)image.sprite == null ? "none" : image.sprite.name).Append(']').Append(image.color.r + image.color.g + image.color.b < 3f ? " (tinted)" : "").Append('\n');
 				RenderChildren(child, depth + 1, hide, sb);
 			}
 		}
