@@ -122,6 +122,7 @@ public class InAppManager : MonoBehaviour
 	{
 		HAS_SUBSCRIPTION = true;
 		PlayerPrefs_Saves.SaveSubscriptionPurchaseDate(DateTime.Now.ToUniversalTime());
+		PlayerPrefs_Saves.SaveSubscriptionCollectedDays(0);
 		PlayerPrefs_Saves.SaveSubscriptionAppleExpirationDate(DateTime.Now.ToUniversalTime().AddDays(7));
 		PlayerPrefs.Save();
 		ui_Manager.EnableVIP();
