@@ -11,6 +11,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		UnityEngine.Debug.Logged += message => Console.WriteLine(message);
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => Application.Quit();
 		Ui_Manager ui = MainScene.Load();
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{

@@ -30,7 +30,8 @@ namespace UnityEngine
 		public static string version { get; set; } = "1.0";
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
+		// Unity writes PlayerPrefs to disk when the program quits.
+		public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); }
 	}
 
 	public class Camera : Behaviour { }
