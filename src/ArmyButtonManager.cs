@@ -6,10 +6,12 @@ using UnityEngine.UI;
 public class ArmyButtonManager : MonoBehaviour
 {
 	public Level_Manager level_Manager;
+	Toggle[] toggles;
 
 	void Start()
 	{
-		foreach (Toggle toggle in GetComponentsInChildren<Toggle>())
+		toggles = GetComponentsInChildren<Toggle>();
+		foreach (Toggle toggle in toggles)
 		{
 			Army army = (Army)Enum.Parse(typeof(Army), toggle.name);
 			toggle.onValueChanged.AddListener(state =>
@@ -18,5 +20,13 @@ public class ArmyButtonManager : MonoBehaviour
 					level_Manager.SetArmy(army);
 			});
 		}
+	}
+
+	// The other army's palette may have chosen since: the troop on here is the one this army places.
+	void Update()
+	{
+		Toggle chosen = Array.Find(toggles, toggle => toggle.isOn);
+		if (chosen != null && level_Manager.armyValue.ToString() != chosen.name)
+			level_Manager.SetArmy((Army)Enum.Parse(typeof(Army), chosen.name));
 	}
 }
