@@ -28,7 +28,7 @@ public class AdsTests : IDisposable
 	void PlayRound(Game game)
 	{
 		int overs = Shown(GameOver);
-		game.Click("Swordsman", "Button Column 1 Row 0", "startGame_Btn");
+		game.Click("Swordsman", "Button Column 1 Row 0", "Button Column 0 Row 0", "startGame_Btn");
 		for (int frame = 0; frame < 1200 && Shown(GameOver) == overs; frame++)
 			Host.Frame(1f / 60f);
 		Assert.Equal(overs + 1, Shown(GameOver));

@@ -88,9 +88,9 @@ public class SettingsTests
 		AudioSource sounds = game.ui.audio_Manager.sounds_Source;
 		game.Click("levels_Btn", "previousLevel_Btn");
 		Assert.Equal("click", sounds.lastPlayed.name);
-		game.Click("Swordsman", "Button Column 1 Row 0");
+		game.Click("Swordsman", "Button Column 1 Row 0", "Button Column 0 Row 0");
 		Assert.Equal("add troop", sounds.lastPlayed.name);
-		game.Click("Button Column 1 Row 0");
+		game.Click("Button Column 0 Row 0");
 		Assert.Equal("remove troop", sounds.lastPlayed.name);
 	}
 
