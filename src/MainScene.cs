@@ -83,6 +83,9 @@ public static class MainScene
 		Game_Gui game = ui.game_Gui = Gui<Game_Gui>(canvasRoot, "cameraBestPanel: cameraBest_JoystickMove cameraBest_JoystickRotate; cameraFreelookPanel: cameraFreelook_Joystick; cameraInputsPanel: cameraInputs_Joystick; cameraTopDownPanel: cameraTopDown_Joystick");
 		foreach (CameraController camera in new[] { game.cameraBest, game.cameraFreelook, game.cameraInputs, game.cameraTopDown, game.cameraHead })
 			camera.gameObject.AddComponent<Camera>();
+		// each camera's panel shows on screen while that camera is on
+		foreach (GameObject panel in new[] { game.cameraBestPanel, game.cameraFreelookPanel, game.cameraInputsPanel, game.cameraTopDownPanel, game.cameraHeadPanel })
+			panel.AddComponent<Image>();
 
 		ui.shop_Gui = Gui<Shop_Gui>(canvasRoot, "buyPanel: price_Txt price_Img buy_Btn closeBuy_Btn");
 		ui.inApp_Gui = Gui<InApp_Gui>(canvasRoot, "");

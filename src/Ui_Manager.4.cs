@@ -343,6 +343,7 @@ public partial class Ui_Manager : MonoBehaviour
 
         // SAVE YEAH!
         PlayerPrefs_Saves.SaveConsumables(reward);
+        SetConsumablesTexts();
 
         PlayerPrefs.Save();
     }
