@@ -109,6 +109,7 @@ public class ConnectionScreen : MonoBehaviour
 		{
 			case "PAIRED":
 				ui_Manager.OpenMultiplayerSetupArmy(fields[1], fields[2]);
+				ui_Manager.SetAvailableTextsMultiplayer();
 				break;
 			case "TIME":
 				ui_Manager.MultiplayerSetTime(int.Parse(fields[1]));
