@@ -194,6 +194,8 @@ public static class MainScene
 		setUp.ButtonsRect.sizeDelta = new Vector2(600, 450);
 		setUp.EnemyButtonsRect.sizeDelta = new Vector2(600, 450);
 		setUp.LockedPanel.SetActive(false);
+		setUp.PlayerReadyMulti.AddComponent<Text>().text = "Ready";
+		setUp.EnemyReadyMulti.AddComponent<Text>().text = "Ready";
 		setUp.PlayerReadyMulti.SetActive(false);
 		setUp.EnemyReadyMulti.SetActive(false);
 		setUp.closeToggles_Btn.gameObject.SetActive(false);
