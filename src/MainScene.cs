@@ -106,6 +106,8 @@ public static class MainScene
 		ui.pause_Gui = Gui<Pause_Gui>(canvasRoot, "");
 		ui.message_Gui = Gui<Message_Gui>(canvasRoot, "");
 		ui.vip_Gui = Gui<Vip_Gui>(canvasRoot, "");
+		foreach (Canvas_Gui cover in new Canvas_Gui[] { gameOver, ui.pause_Gui, ui.message_Gui, ui.vip_Gui })
+			Cover(cover.transform);
 
 		MultiplayerConnect_Gui connect = ui.multiplayerConnect_Gui = Gui<MultiplayerConnect_Gui>(canvasRoot, "loadingPanel: cancel_Btn; infoPanel: dailyReward_Btn; counterPanel: dailyRewardWait_Txt");
 		Child("Connecting", connect.loadingPanel.transform).AddComponent<Text>().text = "Connecting...";
@@ -116,6 +118,8 @@ public static class MainScene
 
 		ui.animation_Gui = Gui<Animation_Gui>(canvasRoot, "");
 		Loading_Gui loading = ui.loading_Gui = Gui<Loading_Gui>(canvasRoot, "");
+		Cover(ui.animation_Gui.transform);
+		Cover(loading.transform);
 		// the loading picture stays visible while Loading_CR hides the screens' groups
 		GameObject loadingContent = Child("LoadingContent", loading.transform);
 		loadingContent.AddComponent<CanvasGroup>().ignoreParentGroups = true;
@@ -126,6 +130,7 @@ public static class MainScene
 		popups.AddComponent<Canvas>();
 		RateInfo_Gui rateInfo = ui.rateInfo_Gui = Child("RateInfo_Gui", popups.transform).AddComponent<RateInfo_Gui>();
 		Fill(rateInfo, "thisPanel: title_Txt description_Txt close_Btn");
+		Cover(rateInfo.thisPanel.transform);
 		rateInfo.thisPanel.SetActive(false);
 		ToastCustom_Gui toast = ui.toastCustom_Gui = Child("ToastCustom_Gui", popups.transform).AddComponent<ToastCustom_Gui>();
 		toast.toast = Child("toast", toast.transform);
@@ -304,6 +309,21 @@ public static class MainScene
 		used.AddComponent<CanvasGroup>();
 		used.AddComponent<Image>();
 		return button;
+	}
+
+	// A screen opened over others: a full-screen background, drawn under its own objects, that blocks the raycasts to what lies beneath.
+	static void Cover(Transform screen)
+	{
+		GameObject background = Child("Background", screen);
+		background.transform.SetAsFirstSibling();
+		background.AddComponent<Image>();
+		for (Transform t = background.transform; (object)t.GetComponent<Canvas>() == null; t = t.parent)
+		{
+			RectTransform rect = (RectTransform)t;
+			rect.anchorMin = Vector2.zero;
+			rect.anchorMax = Vector2.one;
+			rect.sizeDelta = Vector2.zero;
+		}
 	}
 
 	static void Group(params Toggle[] toggles)

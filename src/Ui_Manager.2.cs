@@ -84,6 +84,7 @@ public partial class Ui_Manager : MonoBehaviour
 		}
 		this.SetLevelButtons();
 		this.SetAvailableTexts();
+		this.SetAvailableTextsMultiplayer();
 		// Panels snap shut without tweens, so a reset is never left waiting on a running
 		// animation.
 		this.ClosePlayerTogglesInstantly();

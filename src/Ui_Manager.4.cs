@@ -501,6 +501,9 @@ public partial class Ui_Manager : MonoBehaviour
         else if (level_Manager.gameMode == GameMode.Multiplayer)
         { // if multiplayer mode
             ResetCustomMode();
+            // leaving the match ends it as leaving its set-up does; the main menu stays the open screen
+            CloseSetUpArmyPanel();
+            SetWhichGuiIsOpen(WhichGuiIsOpen.CanQuit);
         }
 
         SetAvailableTexts(); // IMPORTANT

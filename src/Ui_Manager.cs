@@ -130,7 +130,7 @@ public partial class Ui_Manager : MonoBehaviour {
 		main_Gui.restorePurchases_Btn.onClick.AddListener (RestorePurchases);
 
 		setUpArmy_Gui.back_Btn.onClick.AddListener (CloseSetUpArmy);
-		setUpArmy_Gui.startGame_Btn.onClick.AddListener (CheckCanStartGame);
+		setUpArmy_Gui.startGame_Btn.onClick.AddListener (() => { CheckCanStartGame (); CheckCanOpenLockPanel (); });
 		setUpArmy_Gui.resetArmy_Btn.onClick.AddListener (ResetArmies);
 		setUpArmy_Gui.nextLevel_Btn.onClick.AddListener (() => { NextLevel (); CheckCanOpenLockPanel (); });
 		setUpArmy_Gui.previousLevel_Btn.onClick.AddListener (() => { PreviousLevel (); CheckCanOpenLockPanel (); });

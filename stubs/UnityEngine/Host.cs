@@ -125,7 +125,7 @@ namespace UnityEngine
 
 		public static bool Click(string name)
 		{
-			GameObject g = AllObjects().FirstOrDefault(o => Matches(o, name) && Reachable(o) && HasClickTarget(o));
+			GameObject g = AllObjects().FirstOrDefault(o => Matches(o, name) && Reachable(o) && HasClickTarget(o) && !Covered(o));
 			if ((object)g == null)
 				return false;
 			Component[] list = g.components.ToArray();
@@ -147,7 +147,7 @@ namespace UnityEngine
 
 		public static bool Type(string name, string text)
 		{
-			GameObject g = AllObjects().FirstOrDefault(o => (object)o.GetComponent<InputField>() != null && Matches(o, name) && Reachable(o));
+			GameObject g = AllObjects().FirstOrDefault(o => (object)o.GetComponent<InputField>() != null && Matches(o, name) && Reachable(o) && !Covered(o));
 			if ((object)g == null)
 				return false;
 			g.GetComponent<InputField>().text = text;
@@ -250,6 +250,24 @@ namespace UnityEngine
 			Selectable s = g.GetComponent<Selectable>();
 			return g.activeInHierarchy && ((object)canvas == null || canvas.enabled) && ((object)s == null || (s.interactable && s.enabled))
 				&& Groups(g).All(cg => cg.interactable && cg.blocksRaycasts);
+		}
+
+		// A full-screen background drawn later (an enabled Image stretched over its canvas, raycasts not let through) takes the click.
+		static bool Covered(GameObject g)
+		{
+			List<GameObject> drawn = Walk(roots, true);
+			return drawn.Skip(drawn.IndexOf(g) + 1).Any(b => (object)NearestCanvas(b) != null && NearestCanvas(b).enabled && FullScreen(b.transform) && Groups(b).All(cg => cg.blocksRaycasts));
+		}
+
+		static bool FullScreen(Transform t)
+		{
+			Image image = t.GetComponent<Image>();
+			for (; (object)t.GetComponent<Canvas>() == null; t = t.parentT)
+			{
+				if (!(t is RectTransform r) || r.anchorMin != Vector2.zero || r.anchorMax != Vector2.one || r.sizeDelta != Vector2.zero)
+					return false;
+			}
+			return (object)image != null && image.enabled;
 		}
 
 		static bool HasClickTarget(GameObject g)

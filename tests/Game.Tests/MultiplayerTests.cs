@@ -87,7 +87,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void MatchAgainstAPlainClientThenPlayAgainUntilTheOtherLeaves()
+	public void MatchAgainstAPlainClientThenMainMenuThenPlayAgainUntilTheOtherLeaves()
 	{
 		using Server server = new Server();
 		Game game = new Game(ui =>
@@ -122,17 +122,36 @@ public class MultiplayerTests
 			RunUntil(() => Host.Render().Contains("result_multi_you_win"));
 			Assert.Equal(1, PlayerPrefs_Saves.LoadMultiplayerWins());
 
-			// play again: Alice's link closes and she waits for a new match
-			game.Click("restart_Btn");
+			// the main menu ends the match: Bob is told
+			game.Click("mainMenu_Btn");
 			Assert.Equal("LEFT", bob.Read("LEFT"));
 		}
+		game.Click("multiplayer_Btn");
 		screen = Host.Render();
 		Assert.Contains("Image Star 5 [star_On]", screen);
 		Assert.Contains("Button dailyReward_Btn\n", screen);
+		game.Click("ready_Btn");
 		using (Player carol = new Player(server.port, "Carol"))
 		{
+			// a new match starts with neither side ready; a reset shows the gold it gives back
 			Assert.Equal("PAIRED\tCarol\tAlice", carol.Read("PAIRED"));
 			RunUntil(() => Host.Render().Contains("Text multi_enemy_Txt: Carol"));
+			game.Click("SelectQuadButtons/Button Column 0 Row 0", "Button Column 1 Row 1", "resetArmy_Btn");
+			Assert.Contains("Text multi_playerGold_Txt: 1500", Host.Render());
+			game.Click("SelectQuadButtons/Button Column 0 Row 0", "Button Column 1 Row 1");
+			carol.Send("READY");
+			game.Click("startGame_Btn");
+			Assert.Equal("READY", carol.Read("READY"));
+			RunUntil(() => Host.Render().Contains("result_multi_you_win"));
+
+			// play again: Alice's link closes and she waits for a new match
+			game.Click("restart_Btn");
+			Assert.Equal("LEFT", carol.Read("LEFT"));
+		}
+		using (Player dave = new Player(server.port, "Dave"))
+		{
+			Assert.Equal("PAIRED\tDave\tAlice", dave.Read("PAIRED"));
+			RunUntil(() => Host.Render().Contains("Text multi_enemy_Txt: Dave"));
 			Assert.Contains("Text multi_enemyGold_Txt: 1500", Host.Render());
 		}
 		// the other player leaves: back to the main menu

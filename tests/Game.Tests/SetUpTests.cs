@@ -130,6 +130,11 @@ public class SetUpTests
 		game.Click("ok_Btn", "lockedPlay_Btn");
 		Assert.Equal("关卡 1", game.Text("level_Txt"));
 		Assert.False(game.ui.setUpArmy_Gui.LockedPanel.activeSelf);
+		// the start button on a locked level goes back to the level that can be played, its panel gone
+		game.Click("nextLevel_Btn", "startGame_Btn");
+		Assert.Equal("先完成之前的关卡 关卡 1", game.Text("Message_Txt") + " " + game.Text("level_Txt"));
+		Assert.False(game.ui.setUpArmy_Gui.LockedPanel.activeSelf);
+		game.Click("ok_Btn");
 		PlayerPrefs_Saves.SaveLevelsCompleted(1);
 		game.Click("nextLevel_Btn");
 		Assert.Equal("关卡 2 400/6", game.Text("level_Txt") + " " + Left(game));

@@ -22,6 +22,7 @@ public class StartTests
 		Ui_Manager ui = MainScene.Load();
 		Host.Run(1f);
 		Assert.Contains("Loading...", Host.Render());
+		Assert.False(Host.Click("levels_Btn"));
 		Host.Run(1.5f);
 		string screen = Host.Render();
 		Assert.DoesNotContain("Loading", screen);
