@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 
 // The host's part: loads MainScene, runs about 60 frames a second and turns typed lines into input.
-// Options: --store Google|IOS|Amazon (the scene's store setting), --port N (the multiplayer server's port).
+// Options: --store Google|IOS|Amazon (the scene's store setting; IOS runs as an iOS player), --port N (the multiplayer server's port).
 public static class Program
 {
 	public static void Main(string[] args)
@@ -20,6 +20,9 @@ public static class Program
 			else if (args[i] == "--port")
 				ui.connectionScreen.port = int.Parse(args[i + 1]);
 		}
+		// The iOS store comes with an iOS player; the other stores run on Android.
+		if (ui.packagesManager.whichStore == App_Stores.IOS)
+			Application.platform = RuntimePlatform.IPhonePlayer;
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		new Thread(() =>

@@ -18,6 +18,7 @@ public partial class Ui_Manager : MonoBehaviour
 	private void SetButtonsParent(RectTransform rect, CanvasGroup group, RectTransform parent, bool state)
 	{
 		rect.SetParent(parent, false);
+		group.interactable = state;
 		group.blocksRaycasts = state;
 		rect.anchorMin = Vector2.zero;
 		rect.anchorMax = Vector2.one;

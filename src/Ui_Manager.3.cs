@@ -217,8 +217,10 @@ public partial class Ui_Manager : MonoBehaviour
 
         ChangeCamera(currentCamera);
 
-		// Shows an interstitial after every camera switch, using the "intervalview" placement.
-		new AndroidJavaClass("com.crazy.craft.Ads").CallStatic("showInterstitial", "intervalview");
+		// In an Android player, shows an interstitial after every camera switch, using the "intervalview" placement.
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic("showInterstitial", "intervalview");
 	}
 
 	/// <summary>
@@ -432,7 +434,9 @@ public partial class Ui_Manager : MonoBehaviour
 		// A time scale of 0 also freezes the Time.deltaTime fades and the WaitForSeconds countdown
 		// in this class. Resume and MainMenu both set it back to 1.
 		Time.timeScale = 0;
-		new AndroidJavaClass("com.crazy.craft.Ads").CallStatic("showInterstitial", "intervalpause");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic("showInterstitial", "intervalpause");
 	}
 
 	void Resume()
@@ -462,7 +466,9 @@ public partial class Ui_Manager : MonoBehaviour
         // MainMenu can be reached from the pause screen, so the time scale is restored here as
         // well.
         Time.timeScale = 1;
-        new AndroidJavaClass("com.crazy.craft.Ads").CallStatic("showInterstitial", "intervalmainmenu");
+        if (Application.platform == RuntimePlatform.Android)
+            using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+                ads.CallStatic("showInterstitial", "intervalmainmenu");
     }
 
     void OpenShop()
@@ -791,7 +797,9 @@ public partial class Ui_Manager : MonoBehaviour
 		SetDateTimeVariables();
 		SetStarImages();
 		SetCounterTimeText();
-		new AndroidJavaClass("com.crazy.craft.Ads").CallStatic("showInterstitial", "mediareward");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic("showInterstitial", "mediareward");
 	}
 
 

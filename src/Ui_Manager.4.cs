@@ -12,10 +12,10 @@ public partial class Ui_Manager : MonoBehaviour
     {
         // get percentage
         float _matchPer = canvasScaler.matchWidthOrHeight; // this should be the value of the panel
-        // Scale factor for the level tiles, built from the canvas scaler's match value. Example:
-        // reference 1080x1920, screen 540x960, match 0.5 gives 0.5^0.5 * 0.5^0.5 = 0.5, so tiles
-        // are drawn at half their set size.
-        float uiMatch = Mathf.Pow(Screen.width / canvasScaler.referenceResolution.x, _matchPer) * Mathf.Pow(Screen.height / canvasScaler.referenceResolution.y, _matchPer);
+        // Scale factor for the level tiles, built from the canvas scaler's match value: the width
+        // ratio weighs 1 - match and the height ratio match. Example: reference 1080x1920, screen
+        // 540x960, match 0.5 gives 0.5^0.5 * 0.5^0.5 = 0.5, so tiles are drawn at half their set size.
+        float uiMatch = Mathf.Pow(Screen.width / canvasScaler.referenceResolution.x, 1 - _matchPer) * Mathf.Pow(Screen.height / canvasScaler.referenceResolution.y, _matchPer);
 
         int levelAmount = level_Manager.LevelsValues.Length;
         Vector2 svSize = levelStats_Gui.scrollView.rect.size;
@@ -149,8 +149,9 @@ public partial class Ui_Manager : MonoBehaviour
 
     public void SetGameOver(BattleResult tempResult)
     {
-		AndroidJavaObject PluginInstance=new AndroidJavaClass("com.crazy.craft.Ads");
-		PluginInstance.CallStatic("showInterstitial","intervallevelclear");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaObject PluginInstance=new AndroidJavaClass("com.crazy.craft.Ads"))
+				PluginInstance.CallStatic("showInterstitial","intervallevelclear");
 
         // this goes here because e add can close the game.
         audioBattleManager.StopAudio_Battle();
@@ -182,8 +183,9 @@ public partial class Ui_Manager : MonoBehaviour
             // image
             if (tempResult == BattleResult.Victory) // victory
             {
-                AndroidJavaObject levelPluginInstance=new AndroidJavaClass("com.crazy.craft.Ads");
-                levelPluginInstance.CallStatic("LevelUp",levelIndex+1);
+                if (Application.platform == RuntimePlatform.Android)
+                    using (AndroidJavaObject levelPluginInstance=new AndroidJavaClass("com.crazy.craft.Ads"))
+                        levelPluginInstance.CallStatic("LevelUp",levelIndex+1);
 
                 // The share button is hidden in story mode above and shown again only on a win.
                 gameOver_Gui.share_Btn.gameObject.SetActive(true);
@@ -696,8 +698,9 @@ public partial class Ui_Manager : MonoBehaviour
         // Ad caching waits 1 second after loading.
         Invoke("CacheAds",1);
 
-		AndroidJavaObject PluginInstance=new AndroidJavaClass("com.crazy.craft.Ads");
-		PluginInstance.CallStatic("LevelUp",level_Manager.levelIndex);
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaObject PluginInstance=new AndroidJavaClass("com.crazy.craft.Ads"))
+				PluginInstance.CallStatic("LevelUp",level_Manager.levelIndex);
     }
     #endregion
 
@@ -720,10 +723,11 @@ public partial class Ui_Manager : MonoBehaviour
         {
             case WhichGuiIsOpen.Between:
                 break;
-            // Back on a screen marked CanQuit calls a static exitGame on the native class.
+            // Back on a screen marked CanQuit calls a static exitGame on the native class in an Android player.
             case WhichGuiIsOpen.CanQuit:
-				AndroidJavaObject PluginInstance=new AndroidJavaClass("com.unity3d.aas.UnityAds");
-				PluginInstance.CallStatic ("exitGame");
+				if (Application.platform == RuntimePlatform.Android)
+					using (AndroidJavaObject PluginInstance=new AndroidJavaClass("com.unity3d.aas.UnityAds"))
+						PluginInstance.CallStatic ("exitGame");
 				break;
             case WhichGuiIsOpen.InApp_Gui:
                 CloseInAppGui();

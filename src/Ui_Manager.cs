@@ -722,8 +722,9 @@ public partial class Ui_Manager : MonoBehaviour {
 		Invoke("SetConsumablesTexts", 0.5f);
 
 		// AndroidJavaClass works only in an Android player.
-		AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads");  
-		jc3.CallStatic ("showInterstitial", "intervalloading");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
+				jc3.CallStatic ("showInterstitial", "intervalloading");
 	}
 
 	public void LinkFacebook()
@@ -746,8 +747,9 @@ public partial class Ui_Manager : MonoBehaviour {
 		// Show Message
 		Invoke("SetConsumablesTexts", 0.5f);
 
-		AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads");  
-		jc3.CallStatic ("showInterstitial", "intervalloading");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
+				jc3.CallStatic ("showInterstitial", "intervalloading");
 	}
 
 	public void LinkTwitter()
@@ -940,8 +942,9 @@ public partial class Ui_Manager : MonoBehaviour {
 		StopCoroutine ("OpenSetUpArmy_CR");
 		StartCoroutine ("OpenSetUpArmy_CR");
 
-		AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads");  
-		jc3.CallStatic ("showInterstitial", "intervalArmy");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
+				jc3.CallStatic ("showInterstitial", "intervalArmy");
 	}
 
 	void CloseSetUpArmy()
@@ -1113,8 +1116,9 @@ public partial class Ui_Manager : MonoBehaviour {
 		StopCoroutine ("OpenSettings_CR");
 		StartCoroutine ("OpenSettings_CR");
 
-		AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads");  
-		jc3.CallStatic ("showInterstitial", "intervalsetting");
+		if (Application.platform == RuntimePlatform.Android)
+			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
+				jc3.CallStatic ("showInterstitial", "intervalsetting");
 	}
 
 	IEnumerator OpenSettings_CR()

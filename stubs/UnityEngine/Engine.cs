@@ -28,11 +28,15 @@ namespace UnityEngine
 	{
 		public static string identifier { get; set; } = "com.example.armybattle";
 		public static string version { get; set; } = "1.0";
+		// The player the game runs in; the host sets it (an Android player unless it says otherwise).
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		// Unity writes PlayerPrefs to disk when the program quits.
 		public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); }
 	}
+
+	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public class Camera : Behaviour { }
 
@@ -99,7 +103,13 @@ namespace UnityEngine
 	{
 		readonly string className;
 
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			// As in Unity, the Java bridge exists only in an Android player.
+			if (Application.platform != RuntimePlatform.Android)
+				throw new InvalidOperationException("AndroidJavaObject " + className + ": no Java classes outside an Android player");
+			this.className = className;
+		}
 
 		public void Call(string method, params object[] args) { Write(method, args); }
 		public void CallStatic(string method, params object[] args) { Write(method, args); }

@@ -42,6 +42,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 			AudioListener.volume = 1f;
+			Application.platform = RuntimePlatform.Android;
 			Screen.width = 1080;
 			Screen.height = 1920;
 			Input.pending.Clear();

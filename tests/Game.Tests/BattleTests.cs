@@ -64,6 +64,18 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AnIosPlayerWithoutTheAndroidPlugInOpensSettingsAndTheSetUpAndEndsTheBattle()
+	{
+		Game game = new Game(ui => { ui.packagesManager.whichStore = App_Stores.IOS; Application.platform = RuntimePlatform.IPhonePlayer; });
+		game.Click("settings_Btn", "back_Btn", "levels_Btn");
+		Place(game, true, "Swordsman", 5);
+		game.Click("startGame_Btn");
+		Host.Run(5f);
+		Assert.Contains("Image result_Img [result_level_win]", Host.Render());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void CampaignDefeatSavesNoProgressAndRetriesTheSameLevel()
 	{
 		Game game = Campaign(1);
