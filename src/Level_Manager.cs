@@ -257,6 +257,8 @@ public class Level_Manager : MonoBehaviour
 			bot.damage = row.damage;
 			gc.AddBot(bot);
 		}
+		// the battle begins with the armies, an empty one too: it then ends at once
+		gc.isPlaying = true;
 	}
 
 	// Battlefields

@@ -347,7 +347,11 @@ public partial class Ui_Manager : MonoBehaviour
 			yield return null;
 		}
 		this.animation_Gui.SetCanvas(false);
-		this.SetWhichGuiIsOpen(WhichGuiIsOpen.Game_Gui);
+		// A battle that ended at once has begun its game over, which keeps its own state.
+		if (this.gc.isPlaying)
+		{
+			this.SetWhichGuiIsOpen(WhichGuiIsOpen.Game_Gui);
+		}
 	}
 
 	private void SetAvailableTexts()

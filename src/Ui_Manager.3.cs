@@ -134,6 +134,7 @@ public partial class Ui_Manager : MonoBehaviour
 	/// </summary>
 	void ResetArmyPanels()
 	{
+		setUpArmy_Gui.ClassicArmy_Toggle.isOn = true;
 		setUpArmy_Gui.ClassicArmy_Toggle.image.color = setUpArmy_Gui.toggleSelected;
 		setUpArmy_Gui.LegendaryArmy_Toggle.image.color = setUpArmy_Gui.toggleNotSelected;
 

@@ -428,7 +428,9 @@ public partial class Ui_Manager : MonoBehaviour
         }
 
         animation_Gui.SetCanvas(false);
-        SetWhichGuiIsOpen(WhichGuiIsOpen.SetUpArmy_Gui);
+        // In multiplayer the wait for a new match (ReadyPressed) has set the state.
+        if (level_Manager.gameMode != GameMode.Multiplayer)
+            SetWhichGuiIsOpen(WhichGuiIsOpen.SetUpArmy_Gui);
     }
 
     void Restart_GameMode()

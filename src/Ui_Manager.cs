@@ -847,8 +847,9 @@ public partial class Ui_Manager : MonoBehaviour {
 		// (80 - 60) / 80 = 0.25, and time 0 gives a full ring.
 		setUpArmy_Gui.timer_Img.fillAmount = (1f * 80 - time) / (1f * 80);
 		// When the countdown hits zero, both sides are forced ready, so the match starts even if a
-		// player never pressed ready.
+		// player never pressed ready; a message still open gives way to the battle.
 		if (time == 0) {
+			message_Gui.SetCanvas (false);
 			MultiplayerPlayerReady ();
 			MultiplayerEnemyReady ();
 		}

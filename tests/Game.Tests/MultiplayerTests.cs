@@ -147,6 +147,9 @@ public class MultiplayerTests
 			// play again: Alice's link closes and she waits for a new match
 			game.Click("restart_Btn");
 			Assert.Equal("LEFT", carol.Read("LEFT"));
+			// Back is ignored while she waits, as on a first ready
+			Host.PressKey(KeyCode.Escape);
+			Host.Run(0.5f);
 		}
 		using (Player dave = new Player(server.port, "Dave"))
 		{
@@ -157,6 +160,24 @@ public class MultiplayerTests
 		// the other player leaves: back to the main menu
 		RunUntil(() => game.ui.main_Gui.thisCanvas.enabled && !game.ui.setUpArmy_Gui.thisCanvas.enabled);
 		Assert.Equal(WhichGuiIsOpen.CanQuit, game.ui.whichGuiIsOpen);
+	}
+
+	[Fact]
+	public void TimerAtZeroStartsTwoEmptyArmiesOverAnOpenMessageAndTheDrawEndsTheBattle()
+	{
+		using Server server = new Server();
+		Game game = new Game(ui => ui.connectionScreen.port = server.port);
+		game.Click("multiplayer_Btn", "ready_Btn");
+		using Player bob = new Player(server.port, "Bob");
+		RunUntil(() => Host.Render().Contains("Text multi_enemy_Txt: Bob"));
+		game.Click("startGame_Btn");
+		Assert.Equal("先添加一些部队！", game.Text("Message_Txt"));
+		game.ui.MultiplayerSetTime(0);
+		RunUntil(() => Host.Render().Contains("result_custom_multi_draw"));
+		Assert.False(game.ui.message_Gui.thisCanvas.enabled);
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(0.5f);
+		Assert.False(game.ui.pause_Gui.thisCanvas.enabled);
 	}
 
 	[Fact]

@@ -95,6 +95,9 @@ public class SetUpTests
 	public void BossOncePerArmyUntilReset()
 	{
 		Game game = Campaign(true);
+		// the set-up opens again on the classic palette, and the legendary tab still switches
+		game.Click("LegendaryArmy_Toggle", "back_Btn", "levels_Btn");
+		Assert.Contains("Toggle ClassicArmy_Toggle on", Host.Render());
 		game.Click("LegendaryArmy_Toggle", "Guard", "Button Column 0 Row 0", "Button Column 0 Row 0", "Button Column 0 Row 1");
 		Assert.True(Failed(game));
 		Assert.Equal("0/4", Left(game));
