@@ -13,7 +13,6 @@ public class GameController : MonoBehaviour
 	public void AddBot(Bot bot)
 	{
 		bots.Add(bot);
-		isPlaying = true;
 		timer = 0;
 	}
 
