@@ -28,7 +28,7 @@ public class Audio_Manager : MonoBehaviour
 		music_Source.volume = volume;
 	}
 
-	public void SetAudioListernerVolume(float volume)
+	public void SetAudioListenerVolume(float volume)
 	{
 		AudioListener.volume = volume;
 	}

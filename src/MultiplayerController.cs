@@ -17,7 +17,7 @@ public class MultiplayerController : MonoBehaviour
 		connectionScreen.Send("CLEAR");
 	}
 
-	public void SomeMethod(int quad, int army, int column, int row, bool add)
+	public void Send_Troop(int quad, int army, int column, int row, bool add)
 	{
 		connectionScreen.Send("MOVE\t" + quad + "\t" + army + "\t" + column + "\t" + row + "\t" + (add ? 1 : 0));
 	}
@@ -31,7 +31,7 @@ public class MultiplayerController : MonoBehaviour
 		}
 		if (fields[0] == "CLEAR")
 		{
-			ui_Manager.MultiplayerEnemyClearAmy();
+			ui_Manager.MultiplayerEnemyClearArmy();
 		}
 		else
 		{

@@ -113,7 +113,7 @@ public partial class Ui_Manager : MonoBehaviour
 		{
 			if (this.level_Manager.gameMode == GameMode.Multiplayer)
 			{
-				this.multiplayerController.SomeMethod((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, false);
+				this.multiplayerController.Send_Troop((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, false);
 			}
 			eventResultTroop = Ui_Manager.EventResultTroop.RemoveTroop;
 			num = tempValue.returnMoney;
@@ -180,7 +180,7 @@ public partial class Ui_Manager : MonoBehaviour
 				// troop.
 				if (this.level_Manager.gameMode == GameMode.Multiplayer)
 				{
-					this.multiplayerController.SomeMethod((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, true);
+					this.multiplayerController.Send_Troop((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, true);
 				}
 				this.SetAvailableTexts();
 				this.SetAvailableTextsMultiplayer();
@@ -821,11 +821,11 @@ public partial class Ui_Manager : MonoBehaviour
 		this.setUpArmy_Gui.EnemyButtonsRect.DOKill(false);
 		this.setUpArmy_Gui.EnemyButtonsRect.DOScale(new Vector3(0f, 0f, 0f), this.time).SetEase(Ease.InBack).OnComplete(delegate
 		{
-			this.EnemyPlayerOpenToggles();
+			this.MiddleEnemyOpenToggles();
 		});
 	}
 	
-	private void EnemyPlayerOpenToggles()
+	private void MiddleEnemyOpenToggles()
 	{
 		this.setUpArmy_Gui.EnemySelectQuadButtons.SetActive(false);
 		this.SetEnemyTogglePanel();

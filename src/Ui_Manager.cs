@@ -723,8 +723,8 @@ public partial class Ui_Manager : MonoBehaviour {
 
 		// AndroidJavaClass works only in an Android player.
 		if (Application.platform == RuntimePlatform.Android)
-			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
-				jc3.CallStatic ("showInterstitial", "intervalloading");
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic ("showInterstitial", "intervalloading");
 	}
 
 	public void LinkFacebook()
@@ -748,8 +748,8 @@ public partial class Ui_Manager : MonoBehaviour {
 		Invoke("SetConsumablesTexts", 0.5f);
 
 		if (Application.platform == RuntimePlatform.Android)
-			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
-				jc3.CallStatic ("showInterstitial", "intervalloading");
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic ("showInterstitial", "intervalloading");
 	}
 
 	public void LinkTwitter()
@@ -855,7 +855,7 @@ public partial class Ui_Manager : MonoBehaviour {
 		}
 	}
 
-	public void MultiplayerEnemyClearAmy()
+	public void MultiplayerEnemyClearArmy()
 	{
 		level_Manager.ResetEnemyButtons ();
 		level_Manager.ResetEnemyGoldMultiplayer ();
@@ -944,8 +944,8 @@ public partial class Ui_Manager : MonoBehaviour {
 		StartCoroutine ("OpenSetUpArmy_CR");
 
 		if (Application.platform == RuntimePlatform.Android)
-			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
-				jc3.CallStatic ("showInterstitial", "intervalArmy");
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic ("showInterstitial", "intervalArmy");
 	}
 
 	void CloseSetUpArmy()
@@ -1089,11 +1089,11 @@ public partial class Ui_Manager : MonoBehaviour {
 	{
 		if (status) {
 			// Sound controls the listener volume, which is 1 when on and 0 when off.
-			audio_Manager.SetAudioListernerVolume (1);
+			audio_Manager.SetAudioListenerVolume (1);
 			settings_Gui.sound_Toggle.GetComponent<Image> ().sprite = settings_Gui.soundIsOn;
 			PlayerPrefs_Settings.SaveSoundSetUp (true);
 		} else {
-			audio_Manager.SetAudioListernerVolume (0f);
+			audio_Manager.SetAudioListenerVolume (0f);
 			settings_Gui.sound_Toggle.GetComponent<Image> ().sprite = settings_Gui.soundIsOff;
 			PlayerPrefs_Settings.SaveSoundSetUp (false);
 		}
@@ -1118,8 +1118,8 @@ public partial class Ui_Manager : MonoBehaviour {
 		StartCoroutine ("OpenSettings_CR");
 
 		if (Application.platform == RuntimePlatform.Android)
-			using (AndroidJavaClass jc3 = new AndroidJavaClass("com.crazy.craft.Ads"))
-				jc3.CallStatic ("showInterstitial", "intervalsetting");
+			using (AndroidJavaClass ads = new AndroidJavaClass("com.crazy.craft.Ads"))
+				ads.CallStatic ("showInterstitial", "intervalsetting");
 	}
 
 	IEnumerator OpenSettings_CR()
