@@ -99,8 +99,8 @@ public partial class Ui_Manager : MonoBehaviour
 		// which kind of change later calls may make. A call of the other kind does nothing and
 		// plays no sound. Nothing in this method sets it back to None.
 		Ui_Manager.EventResultTroop eventResultTroop = Ui_Manager.EventResultTroop.None;
-		int num = 0;
-		bool flag = tempValue.armyImage.IsActive();
+		int troopPrice = 0;
+		bool hasTroop = tempValue.armyImage.IsActive();
 		// Custom mode passes false as frontState to the counters. Every other mode passes true.
 		bool frontState = true;
 		if (this.level_Manager.gameMode == GameMode.Custom)
@@ -109,14 +109,14 @@ public partial class Ui_Manager : MonoBehaviour
 		}
 		// An occupied slot is cleared and refunds what was paid for it. Multiplayer sends the
 		// removal first, while armyValue still names the troop being taken off.
-		if (flag && (this.previousResult == Ui_Manager.EventResultTroop.RemoveTroop || this.previousResult == Ui_Manager.EventResultTroop.None))
+		if (hasTroop && (this.previousResult == Ui_Manager.EventResultTroop.RemoveTroop || this.previousResult == Ui_Manager.EventResultTroop.None))
 		{
 			if (this.level_Manager.gameMode == GameMode.Multiplayer)
 			{
 				this.multiplayerController.Send_Troop((int)tempValue.quadID, (int)tempValue.armyValue, tempValue.column, tempValue.row, false);
 			}
 			eventResultTroop = Ui_Manager.EventResultTroop.RemoveTroop;
-			num = tempValue.returnMoney;
+			troopPrice = tempValue.returnMoney;
 			this.level_Manager.SetAvailableGold(tempValue.returnMoney);
 			this.level_Manager.SetAvailableArmy(1);
 			this.level_Manager.SetCountersValues(-1, frontState, tempValue.armyValue);
@@ -127,48 +127,48 @@ public partial class Ui_Manager : MonoBehaviour
 			this.SetAvailableTexts();
 			this.SetAvailableTextsMultiplayer();
 		}
-		else if (!flag && (this.previousResult == Ui_Manager.EventResultTroop.AddTroop || this.previousResult == Ui_Manager.EventResultTroop.None))
+		else if (!hasTroop && (this.previousResult == Ui_Manager.EventResultTroop.AddTroop || this.previousResult == Ui_Manager.EventResultTroop.None))
 		{
 			int priceValue = this.level_Manager.priceValue;
-			int num2 = this.level_Manager.availableGold - priceValue;
-			int num3 = this.level_Manager.availableArmy;
-			bool flag2 = this.level_Manager.CanAddMoreTroops();
+			int goldLeft = this.level_Manager.availableGold - priceValue;
+			int armyLeft = this.level_Manager.availableArmy;
+			bool canAddTroop = this.level_Manager.CanAddMoreTroops();
 			// Custom mode skips the gold and troop-count checks. Price is forced to 0, so nothing
-			// is deducted, but num below still records the real price for SetArmiesGoldCustom.
+			// is deducted, but troopPrice below still records the real price for SetArmiesGoldCustom.
 			if (this.level_Manager.gameMode == GameMode.Custom)
 			{
-				num2 = 0;
+				goldLeft = 0;
 				priceValue = 0;
-				num3 = 1;
-				flag2 = true;
+				armyLeft = 1;
+				canAddTroop = true;
 			}
 			// Multiplayer checks gold against tempUserAvailableGold rather than availableGold. It
 			// skips the troop-count check but keeps the CanAddMoreTroops result.
 			if (this.level_Manager.gameMode == GameMode.Multiplayer)
 			{
-				num2 = this.level_Manager.tempUserAvailableGold - priceValue;
-				num3 = 1;
+				goldLeft = this.level_Manager.tempUserAvailableGold - priceValue;
+				armyLeft = 1;
 			}
 			// CreateLevels lifts every limit, whatever the game mode.
 			if (this.level_Manager.CreateLevels)
 			{
-				num2 = 0;
+				goldLeft = 0;
 				priceValue = 0;
-				num3 = 1;
-				flag2 = true;
+				armyLeft = 1;
+				canAddTroop = true;
 			}
 			// The boss check runs after every override, including CreateLevels, so it can still
 			// block an add. ButtonsPanel.activeSelf tells it which team is being edited.
 			if (!this.level_Manager.CanAddBossEachTeamCustom(this.level_Manager.armyValue, this.setUpArmy_Gui.ButtonsPanel.activeSelf))
 			{
-				flag2 = false;
+				canAddTroop = false;
 			}
-			// Exact spending is allowed. For example, gold 50 and price 50 gives num2 = 0, which
+			// Exact spending is allowed. For example, gold 50 and price 50 gives goldLeft = 0, which
 			// passes.
-			if (num2 >= 0 && num3 > 0 && flag2)
+			if (goldLeft >= 0 && armyLeft > 0 && canAddTroop)
 			{
 				eventResultTroop = Ui_Manager.EventResultTroop.AddTroop;
-				num = this.level_Manager.priceValue;
+				troopPrice = this.level_Manager.priceValue;
 				this.level_Manager.SetAvailableGold(-priceValue);
 				this.level_Manager.SetAvailableArmy(-1);
 				this.level_Manager.SetCountersValues(1, frontState, this.level_Manager.armyValue);
@@ -202,9 +202,9 @@ public partial class Ui_Manager : MonoBehaviour
 		{
 			this.audio_Manager.FailAddTroop();
 		}
-		// This runs for every outcome, including None and FailAddTroop, with num = 0 when nothing
+		// This runs for every outcome, including None and FailAddTroop, with troopPrice = 0 when nothing
 		// changed.
-		this.SetArmiesGoldCustom(num, eventResultTroop);
+		this.SetArmiesGoldCustom(troopPrice, eventResultTroop);
 		if (this.previousResult == Ui_Manager.EventResultTroop.None && (eventResultTroop == Ui_Manager.EventResultTroop.AddTroop || eventResultTroop == Ui_Manager.EventResultTroop.RemoveTroop))
 		{
 			this.previousResult = eventResultTroop;
@@ -223,8 +223,8 @@ public partial class Ui_Manager : MonoBehaviour
 	public void CheckCanOpenLockPanel()
 	{
 		int targetIndex = this.level_Manager.levelIndex;
-		bool active = this.CheckCanStartLevel(targetIndex);
-		this.setUpArmy_Gui.LockedPanel.SetActive(!active);
+		bool canStart = this.CheckCanStartLevel(targetIndex);
+		this.setUpArmy_Gui.LockedPanel.SetActive(!canStart);
 	}
 	
 	private void CheckCanStartGame()
@@ -300,8 +300,8 @@ public partial class Ui_Manager : MonoBehaviour
 	private bool CheckCanStartLevel(int targetIndex)
 	{
 		bool result = true;
-		int num = PlayerPrefs_Saves.LoadLevelsCompleted();
-		if (targetIndex > num)
+		int levelsCompleted = PlayerPrefs_Saves.LoadLevelsCompleted();
+		if (targetIndex > levelsCompleted)
 		{
 			result = false;
 		}
@@ -377,7 +377,7 @@ public partial class Ui_Manager : MonoBehaviour
 	/// <summary>
 	/// In a custom battle, the value of the army being edited follows its troops.
 	/// </summary>
-	private void SetArmiesGoldCustom(int num, Ui_Manager.EventResultTroop result)
+	private void SetArmiesGoldCustom(int troopPrice, Ui_Manager.EventResultTroop result)
 	{
 		if (this.level_Manager.gameMode != GameMode.Custom || (result != Ui_Manager.EventResultTroop.AddTroop && result != Ui_Manager.EventResultTroop.RemoveTroop))
 		{
@@ -385,15 +385,15 @@ public partial class Ui_Manager : MonoBehaviour
 		}
 		if (result == Ui_Manager.EventResultTroop.RemoveTroop)
 		{
-			num = -num;
+			troopPrice = -troopPrice;
 		}
 		if (this.setUpArmy_Gui.ButtonsPanel.activeSelf)
 		{
-			this.blueArmyGoldCustom += num;
+			this.blueArmyGoldCustom += troopPrice;
 		}
 		else
 		{
-			this.redArmyGoldCustom += num;
+			this.redArmyGoldCustom += troopPrice;
 		}
 		this.setUpArmy_Gui.blueArmyGold_Txt.text = string.Empty + this.blueArmyGoldCustom;
 		this.setUpArmy_Gui.redArmyGold_Txt.text = string.Empty + this.redArmyGoldCustom;
@@ -439,26 +439,26 @@ public partial class Ui_Manager : MonoBehaviour
 	{
 		// This is a fixed 2x2 grid of area buttons with no gap. With SizeButtons 400 by 300, each
 		// button is 200 by 150. The centres are x = 100 and 300, and y = -75 and -225.
-		int num = 2;
-		float num2 = 0f;
-		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
-		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
-		float num5 = num3 / 2f + num2 / 2f;
-		float num6 = -num4 / 2f - num2 / 2f;
+		int sides = 2;
+		float offset = 0f;
+		float width = this.setUpArmy_Gui.SizeButtons.x / sides - offset;
+		float height = this.setUpArmy_Gui.SizeButtons.y / sides - offset;
+		float x = width / 2f + offset / 2f;
+		float y = -height / 2f - offset / 2f;
 		// The outer loop is the column and the inner loop the row. Buttons are added in the order
 		// BackTop, BackBottom, FrontTop, FrontBottom, and ClosePlayerTogglesPanels depends on
 		// PlayerChildRects having that order.
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < sides; i++)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < sides; j++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonSample);
-				gameObject.transform.SetParent(this.setUpArmy_Gui.SelectQuadButtons.transform, true);
-				gameObject.SetActive(true);
-				gameObject.name = "Button Column " + i + " Row " + j;
-				Button component = gameObject.GetComponent<Button>();
+				GameObject buttonObject = UnityEngine.Object.Instantiate(this.setUpArmy_Gui.ButtonSample);
+				buttonObject.transform.SetParent(this.setUpArmy_Gui.SelectQuadButtons.transform, true);
+				buttonObject.SetActive(true);
+				buttonObject.name = "Button Column " + i + " Row " + j;
+				Button button = buttonObject.GetComponent<Button>();
 				// Each button gets two listeners: the click sound, then the handler for its area.
-				component.onClick.AddListener(delegate
+				button.onClick.AddListener(delegate
 				{
 					this.audio_Manager.MenuClick();
 				});
@@ -466,7 +466,7 @@ public partial class Ui_Manager : MonoBehaviour
 				{
 					if (j == 0)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.BackTop;
 							this.BeginPlayerOpenToggles();
@@ -474,7 +474,7 @@ public partial class Ui_Manager : MonoBehaviour
 					}
 					else if (j == 1)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.BackBottom;
 							this.BeginPlayerOpenToggles();
@@ -485,7 +485,7 @@ public partial class Ui_Manager : MonoBehaviour
 				{
 					if (j == 0)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.FrontTop;
 							this.BeginPlayerOpenToggles();
@@ -493,25 +493,25 @@ public partial class Ui_Manager : MonoBehaviour
 					}
 					else if (j == 1)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.FrontBottom;
 							this.BeginPlayerOpenToggles();
 						});
 					}
 				}
-				RectTransform component2 = gameObject.GetComponent<RectTransform>();
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
-				component2.localPosition = new Vector3(num5, num6, 0f);
-				this.SetAnchors(component2);
+				RectTransform rect = buttonObject.GetComponent<RectTransform>();
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+				rect.localPosition = new Vector3(x, y, 0f);
+				this.SetAnchors(rect);
 				// Moving down a column takes one button height plus the gap. After each column, y
 				// goes back to the first row.
-				num6 -= num4 + num2;
-				this.PlayerChildRects.Add(component2.GetChild(0).GetComponent<RectTransform>());
+				y -= height + offset;
+				this.PlayerChildRects.Add(rect.GetChild(0).GetComponent<RectTransform>());
 			}
-			num5 += num3 + num2;
-			num6 = -num4 / 2f - num2 / 2f;
+			x += width + offset;
+			y = -height / 2f - offset / 2f;
 		}
 	}
 	
@@ -522,24 +522,24 @@ public partial class Ui_Manager : MonoBehaviour
 	/// </summary>
 	private void InitButtonsArmy(GameObject SideToggles, QuadID tempQuadID)
 	{
-		int num = this.level_Manager.sides;
-		float num2 = this.level_Manager.offsetButtons;
-		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
-		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
-		float num5 = num3 / 2f + num2 / 2f;
-		float num6 = -num4 / 2f - num2 / 2f;
-		for (int i = 0; i < num; i++)
+		int sides = this.level_Manager.sides;
+		float offset = this.level_Manager.offsetButtons;
+		float width = this.setUpArmy_Gui.SizeButtons.x / sides - offset;
+		float height = this.setUpArmy_Gui.SizeButtons.y / sides - offset;
+		float x = width / 2f + offset / 2f;
+		float y = -height / 2f - offset / 2f;
+		for (int i = 0; i < sides; i++)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < sides; j++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonArmySample);
-				gameObject.transform.SetParent(SideToggles.transform, true);
-				gameObject.SetActive(true);
-				gameObject.name = "Button Column " + i + " Row " + j;
-				Button component = gameObject.GetComponent<Button>();
+				GameObject buttonObject = UnityEngine.Object.Instantiate(this.setUpArmy_Gui.ButtonArmySample);
+				buttonObject.transform.SetParent(SideToggles.transform, true);
+				buttonObject.SetActive(true);
+				buttonObject.name = "Button Column " + i + " Row " + j;
+				Button button = buttonObject.GetComponent<Button>();
 				ButtonArmyValues buttonArmyValues = new ButtonArmyValues();
-				buttonArmyValues.button = component;
-				buttonArmyValues.armyImage = component.transform.GetChild(0).GetComponent<Image>();
+				buttonArmyValues.button = button;
+				buttonArmyValues.armyImage = button.transform.GetChild(0).GetComponent<Image>();
 				buttonArmyValues.armyValue = Army.None;
 				buttonArmyValues.returnMoney = 0;
 				buttonArmyValues.quadID = tempQuadID;
@@ -547,17 +547,17 @@ public partial class Ui_Manager : MonoBehaviour
 				buttonArmyValues.row = j;
 				// The ArmyButton and the ButtonsPlayerValues list share one ButtonArmyValues, so
 				// changes made through a click are visible in the list.
-				gameObject.GetComponent<ArmyButton>().buttonArmyValues = buttonArmyValues;
+				buttonObject.GetComponent<ArmyButton>().buttonArmyValues = buttonArmyValues;
 				this.level_Manager.ButtonsPlayerValues.Add(buttonArmyValues);
-				RectTransform component2 = gameObject.GetComponent<RectTransform>();
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
-				component2.localPosition = new Vector3(num5, num6, 0f);
-				this.SetAnchors(component2);
-				num6 -= num4 + num2;
+				RectTransform rect = buttonObject.GetComponent<RectTransform>();
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+				rect.localPosition = new Vector3(x, y, 0f);
+				this.SetAnchors(rect);
+				y -= height + offset;
 			}
-			num5 += num3 + num2;
-			num6 = -num4 / 2f - num2 / 2f;
+			x += width + offset;
+			y = -height / 2f - offset / 2f;
 		}
 	}
 	
@@ -702,22 +702,22 @@ public partial class Ui_Manager : MonoBehaviour
 	/// </summary>
 	private void InitEnemySelectQuadButtons()
 	{
-		int num = 2;
-		float num2 = 0f;
-		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
-		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
-		float num5 = num3 / 2f + num2 / 2f;
-		float num6 = -num4 / 2f - num2 / 2f;
-		for (int i = 0; i < num; i++)
+		int sides = 2;
+		float offset = 0f;
+		float width = this.setUpArmy_Gui.SizeButtons.x / sides - offset;
+		float height = this.setUpArmy_Gui.SizeButtons.y / sides - offset;
+		float x = width / 2f + offset / 2f;
+		float y = -height / 2f - offset / 2f;
+		for (int i = 0; i < sides; i++)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < sides; j++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonSample);
-				gameObject.transform.SetParent(this.setUpArmy_Gui.EnemySelectQuadButtons.transform, true);
-				gameObject.SetActive(true);
-				gameObject.name = "Button Column " + i + " Row " + j;
-				Button component = gameObject.GetComponent<Button>();
-				component.onClick.AddListener(delegate
+				GameObject buttonObject = UnityEngine.Object.Instantiate(this.setUpArmy_Gui.ButtonSample);
+				buttonObject.transform.SetParent(this.setUpArmy_Gui.EnemySelectQuadButtons.transform, true);
+				buttonObject.SetActive(true);
+				buttonObject.name = "Button Column " + i + " Row " + j;
+				Button button = buttonObject.GetComponent<Button>();
+				button.onClick.AddListener(delegate
 				{
 					this.audio_Manager.MenuClick();
 				});
@@ -725,7 +725,7 @@ public partial class Ui_Manager : MonoBehaviour
 				{
 					if (j == 0)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.FrontTop;
 							this.BeginEnemyOpenToggles();
@@ -733,7 +733,7 @@ public partial class Ui_Manager : MonoBehaviour
 					}
 					else if (j == 1)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.FrontBottom;
 							this.BeginEnemyOpenToggles();
@@ -744,7 +744,7 @@ public partial class Ui_Manager : MonoBehaviour
 				{
 					if (j == 0)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.BackTop;
 							this.BeginEnemyOpenToggles();
@@ -752,64 +752,64 @@ public partial class Ui_Manager : MonoBehaviour
 					}
 					else if (j == 1)
 					{
-						component.onClick.AddListener(delegate
+						button.onClick.AddListener(delegate
 						{
 							this.level_Manager.quadValue = QuadID.BackBottom;
 							this.BeginEnemyOpenToggles();
 						});
 					}
 				}
-				RectTransform component2 = gameObject.GetComponent<RectTransform>();
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
-				component2.localPosition = new Vector3(num5, num6, 0f);
-				this.SetAnchors(component2);
-				num6 -= num4 + num2;
-				this.EnemyChildRects.Add(component2.GetChild(0).GetComponent<RectTransform>());
+				RectTransform rect = buttonObject.GetComponent<RectTransform>();
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+				rect.localPosition = new Vector3(x, y, 0f);
+				this.SetAnchors(rect);
+				y -= height + offset;
+				this.EnemyChildRects.Add(rect.GetChild(0).GetComponent<RectTransform>());
 			}
-			num5 += num3 + num2;
-			num6 = -num4 / 2f - num2 / 2f;
+			x += width + offset;
+			y = -height / 2f - offset / 2f;
 		}
 	}
 	
 	private void InitEnemyButtonsArmy(GameObject SideToggles, QuadID tempQuadID)
 	{
-		int num = this.level_Manager.sides;
-		float num2 = this.level_Manager.offsetButtons;
-		float num3 = this.setUpArmy_Gui.SizeButtons.x / (float)num - num2;
-		float num4 = this.setUpArmy_Gui.SizeButtons.y / (float)num - num2;
-		float num5 = num3 / 2f + num2 / 2f;
-		float num6 = -num4 / 2f - num2 / 2f;
-		for (int i = 0; i < num; i++)
+		int sides = this.level_Manager.sides;
+		float offset = this.level_Manager.offsetButtons;
+		float width = this.setUpArmy_Gui.SizeButtons.x / sides - offset;
+		float height = this.setUpArmy_Gui.SizeButtons.y / sides - offset;
+		float x = width / 2f + offset / 2f;
+		float y = -height / 2f - offset / 2f;
+		for (int i = 0; i < sides; i++)
 		{
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < sides; j++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.setUpArmy_Gui.ButtonArmySample);
-				gameObject.transform.SetParent(SideToggles.transform, true);
-				gameObject.SetActive(true);
-				gameObject.name = "Button Column " + i + " Row " + j;
-				Button component = gameObject.GetComponent<Button>();
+				GameObject buttonObject = UnityEngine.Object.Instantiate(this.setUpArmy_Gui.ButtonArmySample);
+				buttonObject.transform.SetParent(SideToggles.transform, true);
+				buttonObject.SetActive(true);
+				buttonObject.name = "Button Column " + i + " Row " + j;
+				Button button = buttonObject.GetComponent<Button>();
 				ButtonArmyValues buttonArmyValues = new ButtonArmyValues();
-				buttonArmyValues.button = component;
-				buttonArmyValues.armyImage = component.transform.GetChild(0).GetComponent<Image>();
+				buttonArmyValues.button = button;
+				buttonArmyValues.armyImage = button.transform.GetChild(0).GetComponent<Image>();
 				buttonArmyValues.armyValue = Army.None;
 				buttonArmyValues.returnMoney = 0;
 				buttonArmyValues.quadID = tempQuadID;
 				buttonArmyValues.column = i;
 				buttonArmyValues.row = j;
-				gameObject.GetComponent<ArmyButton>().buttonArmyValues = buttonArmyValues;
+				buttonObject.GetComponent<ArmyButton>().buttonArmyValues = buttonArmyValues;
 				this.level_Manager.ButtonsEnemyValues.Add(buttonArmyValues);
-				RectTransform component2 = gameObject.GetComponent<RectTransform>();
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num3);
-				component2.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, num4);
-				component2.localPosition = new Vector3(num5, num6, 0f);
+				RectTransform rect = buttonObject.GetComponent<RectTransform>();
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+				rect.localPosition = new Vector3(x, y, 0f);
 				// Flipping X turns each enemy slot to face the other way from the player's slots.
-				component2.localScale = new Vector3(-1f, 1f, 1f);
-				this.SetAnchors(component2);
-				num6 -= num4 + num2;
+				rect.localScale = new Vector3(-1f, 1f, 1f);
+				this.SetAnchors(rect);
+				y -= height + offset;
 			}
-			num5 += num3 + num2;
-			num6 = -num4 / 2f - num2 / 2f;
+			x += width + offset;
+			y = -height / 2f - offset / 2f;
 		}
 	}
 	
@@ -913,12 +913,12 @@ public partial class Ui_Manager : MonoBehaviour
 		this.setUpArmy_Gui.previousLevel_Btn.interactable = true;
 		this.setUpArmy_Gui.nextLevel_Btn.interactable = true;
 		int levelIndex = this.level_Manager.levelIndex;
-		int num = this.level_Manager.LevelsValues.Length - 1;
+		int lastIndex = this.level_Manager.LevelsValues.Length - 1;
 		if (levelIndex == 0)
 		{
 			this.setUpArmy_Gui.previousLevel_Btn.interactable = false;
 		}
-		if (levelIndex == num)
+		if (levelIndex == lastIndex)
 		{
 			this.setUpArmy_Gui.nextLevel_Btn.interactable = false;
 		}
