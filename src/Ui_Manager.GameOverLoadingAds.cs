@@ -19,7 +19,7 @@ public partial class Ui_Manager : MonoBehaviour
 
         int levelAmount = level_Manager.LevelsValues.Length;
         Vector2 svSize = levelStats_Gui.scrollView.rect.size;
-        int rows = 2; // number of columns
+        int columns = 2;
         float scrollHeight = 2 * Mathf.Abs(levelStats_Gui.imgY); // 2 times to roll a littel bit down in the beggining
 
         // get the exact number of rows
@@ -27,8 +27,8 @@ public partial class Ui_Manager : MonoBehaviour
         // Counts the vertical gaps between rows, not the rows. 10 levels make 5 rows and 4 gaps
         // (10 / 2 = 5, minus 1 because the last row is full). 9 levels make 5 rows and 4 gaps (9 /
         // 2 = 4, with the odd level in a fifth row).
-        tempLineNumber = tempLineNumber / rows;
-        if (levelAmount % rows == 0)
+        tempLineNumber = tempLineNumber / columns;
+        if (levelAmount % columns == 0)
         {
             tempLineNumber--;
         }
@@ -56,18 +56,18 @@ public partial class Ui_Manager : MonoBehaviour
         for (int i = 0; i < levelAmount; i++)
         {
             // first image of column or second
-            if (i % rows == 0)
+            if (i % columns == 0)
             {
                 tempX = levelStats_Gui.img1PosX;
             }
-            else if (i % 2 == 1)
+            else if (i % columns == 1)
             {
                 tempX = levelStats_Gui.img2PosX;
             }
 
             // After every second image the row is full, so Y steps down one row and the column
             // counter starts again.
-            if (counter == rows)
+            if (counter == columns)
             {
                 tempY -= levelStats_Gui.imgDiffY;
                 counter = 0;
@@ -441,11 +441,10 @@ public partial class Ui_Manager : MonoBehaviour
             // still in game and you won -> new level
             if (level_Manager.battleResult == BattleResult.Victory)
             {
-                int tempLevelIndex = level_Manager.levelIndex;
-                int levelAmount = level_Manager.LevelsValues.Length - 1;
+                int lastLevelIndex = level_Manager.LevelsValues.Length - 1;
                 // levelIndex is at most the last index here, so the next level is chosen through
                 // SetTargetLevel.
-                if (tempLevelIndex <= levelAmount)
+                if (level_Manager.levelIndex <= lastLevelIndex)
                 {
                     level_Manager.SetTargetLevel();
                     level_Manager.GetAvailableValues();
