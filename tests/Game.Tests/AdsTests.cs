@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 11 (rewarded ads) and 12 (interstitials), and the rules they rest on.
+// Rewarded ads and interstitials, and the rules they rest on.
 public class AdsTests : IDisposable
 {
 	readonly List<string> log = new List<string>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 7, 8, 9: shop, in-app purchases, VIP.
+// Shop, in-app purchases, VIP.
 public class ShopTests : IDisposable
 {
 	public void Dispose()
